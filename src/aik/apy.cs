@@ -20,6 +20,7 @@ namespace aik
         /// or the Load call for that index throws IndexOutOfRangeException.
         /// </summary>
         internal static string[] cache = new string [376];
+        internal static string[] czy => cache;
         /// <summary>
         /// This decodes one entry on its first use and stores it in its slot. Later calls return
         /// the stored string and never touch data again, so changing data after an entry has been
@@ -37,6 +38,7 @@ namespace aik
             cache[index] = @string;
             return @string;
         }
+        private static string czz (int index, int offset, int length) => Load (index, offset, length);
         /// <summary>
         /// Each accessor follows the same pattern: its cache index, its byte offset, and its byte
         /// length. Offsets run end to end, so each offset equals the previous offset plus the

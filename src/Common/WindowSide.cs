@@ -1,0 +1,7 @@
+namespace FirewallToolkit.Common;
+
+public enum WindowSide
+{
+    Left,
+    Right,
+}
