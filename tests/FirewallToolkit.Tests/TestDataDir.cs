@@ -15,6 +15,20 @@ public sealed class TestDataDir : IDisposable
 
     public TestDataDir() => AppPaths.UserDataDir = Path;
 
+    /// <summary>
+    /// The shared test data folder beside the checkout (../shared/testdata).
+    /// </summary>
+    public static string SharedTestData
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !Directory.Exists(System.IO.Path.Combine(dir.FullName, ".ci")))
+                dir = dir.Parent;
+            return System.IO.Path.Combine(dir!.FullName, "..", "shared", "testdata");
+        }
+    }
+
     public void Dispose()
     {
         try { Directory.Delete(Path, true); } catch (IOException) { }
