@@ -41,7 +41,7 @@ public partial class App : Application
         }
 
         // Pass the update-replace args on to the main window
-        MainWindow.SetUpdateArgs(updateSource, updateTarget);
+        Views.MainWindow.SetUpdateArgs(updateSource, updateTarget);
 
         // Limited mode skips licence evaluation and the licence watch entirely.
         if (limited)

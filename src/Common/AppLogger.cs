@@ -10,6 +10,8 @@ public sealed class LogEntry
     /// Null when there is nothing to add.
     /// </summary>
     public string? ExportMessage { get; init; }
+
+    public override string ToString() => $"[{Time:HH:mm:ss}] {Message}";
 }
 
 /// <summary>

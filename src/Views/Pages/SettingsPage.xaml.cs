@@ -28,7 +28,7 @@ public partial class SettingsPage
         if (ThemeComboBox.SelectedItem is ComboBoxItem item && item.Tag is string tag)
         {
             ApplicationThemeManager.Apply(
-                tag == "Dark" ? ApplicationTheme.Light : ApplicationTheme.Dark,
+                tag == "Light" ? ApplicationTheme.Light : ApplicationTheme.Dark,
                 Wpf.Ui.Controls.WindowBackdropType.Mica,
                 updateAccent: true
             );
