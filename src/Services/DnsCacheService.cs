@@ -226,14 +226,14 @@ public sealed class DnsCacheService : IDisposable
         }
     }
 
-    /// <summary>Run `ipconfig /displaysdns` and capture output using the OEM code page 866.</summary>
+    /// <summary>Run `ipconfig /displaydns` and capture output using the OEM code page 866.</summary>
     private string? RunIpconfigDisplayDns()
     {
         try
         {
             // Output is decoded with a fixed OEM code page. The parser matches the literal "Record
             // Name" label and ": " separators, so output that lacks them yields no entries.
-            var psi = new ProcessStartInfo("ipconfig.exe", "/displaysdns")
+            var psi = new ProcessStartInfo("ipconfig.exe", "/displaydns")
             {
                 CreateNoWindow = true,
                 UseShellExecute = false,
@@ -259,7 +259,7 @@ public sealed class DnsCacheService : IDisposable
     }
 
     /// <summary>
-    /// Parse `ipconfig /displaysdns` output lines.
+    /// Parse `ipconfig /displaydns` output lines.
     /// Format per entry:
     ///   Record Name    . . . . . : domain.com
     ///   Section         . . . . . : Answer
@@ -283,18 +283,12 @@ public sealed class DnsCacheService : IDisposable
             // way as LF output.
             string line = lines[i].TrimEnd('\r').Trim();
 
-            // The domain comes from the line before the "Record Name" label, not from the label's
-            // value. A previous line without a dot, or containing ':', leaves the prior
-            // currentDomain in place.
+            // The domain is the value after ": " on the "Record Name" line itself.
             if (line.StartsWith("Record Name"))
             {
-                // Previous line holds the domain name
-                if (i > 0)
-                {
-                    var prev = lines[i - 1].TrimEnd('\r').Trim();
-                    if (!string.IsNullOrEmpty(prev) && prev.Contains('.') && !prev.Contains(':'))
-                        currentDomain = NormalizeDnsName(prev);
-                }
+                int sep = line.IndexOf(": ");
+                if (sep >= 0)
+                    currentDomain = NormalizeDnsName(line[(sep + 2)..].Trim());
                 // Reset per block so a name value from the previous record is not bound to this
                 // record's addresses.
                 currentIp = null;

@@ -209,7 +209,7 @@ public sealed class GeoIpService : IDisposable
         var postal = Strings.Common_NotAvailable;
         double? latitude = null; double? longitude = null;
         var timeZone = Strings.Common_NotAvailable;
-        int? postalCode = null;
+        int? accuracyRadius = null;
         int? asn = null; var asnOrg = Strings.Common_NotAvailable;
 
         // City/country/geo lookup
@@ -259,7 +259,7 @@ public sealed class GeoIpService : IDisposable
                         }
                         // Convert.ToInt32 throws on a non-numeric value, which abandons the rest
                         // of this block, though fields already set are kept.
-                        if (loc.TryGetValue("postal_code", out var pcVal)) postalCode = Convert.ToInt32(pcVal);
+                        if (loc.TryGetValue("accuracy_radius", out var arVal)) accuracyRadius = Convert.ToInt32(arVal);
                     }
                 }
             }
@@ -283,7 +283,7 @@ public sealed class GeoIpService : IDisposable
         catch { }
 
         return new DetailedGeoResult(continent, continentCode, country, countryCode, city, region, regionCode, postal,
-            latitude, longitude, timeZone, postalCode, asn, asnOrg, Strings.Common_NotAvailable);
+            latitude, longitude, timeZone, accuracyRadius, asn, asnOrg, Strings.Common_NotAvailable);
     }
 
     public async Task<string> LookupCountryAsync(string ip, CancellationToken ct = default)
