@@ -1,5 +1,15 @@
 namespace FirewallToolkit.Services.Updates;
 
+public enum AppUpdateStage
+{
+    PreparingFolder,
+    Downloading,
+    Extracting,
+    PreparingUpdater,
+    LaunchingUpdater,
+    Failed
+}
+
 public sealed class AppUpdateProgress
 {
     public AppUpdateStage Stage { get; init; }
@@ -7,7 +17,7 @@ public sealed class AppUpdateProgress
     /// <summary>0.0 - 1.0</summary>
     public double Percent { get; init; }
 
-    public string Detail { get; init; }
+    public string Detail { get; init; } = "";
 
     public long Bytes { get; init; }
 

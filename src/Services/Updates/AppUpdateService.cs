@@ -256,7 +256,7 @@ public static class AppUpdateService
             var target = Path.Combine(destDir, entry.FullName);
             // Guard against path traversal (zip-slip): the entry must stay under destDir
             var fullTarget = Path.GetFullPath(target);
-            var fullDest = Path.GetFullPath(destDir);
+            var fullDest = Path.GetFullPath(destDir) + Path.DirectorySeparatorChar;
             if (!fullTarget.StartsWith(fullDest, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidOperationException($"Blocked unsafe path: {entry.FullName}");
 

@@ -17,6 +17,13 @@ public sealed record GeoDownloadProgress(
     long TotalBytes,
     double SpeedBps);
 
+public enum GeoCheckStatus
+{
+    UpToDate,
+    UpdateAvailable,
+    Failed
+}
+
 /// <summary>Result of a local-vs-remote freshness check.</summary>
 public sealed class GeoCheckResult
 {

@@ -33,7 +33,7 @@ public static class GeoUpdateService
     };
 
     /// <summary>Host hosting the databases.</summary>
-    private const string BaseUrl = "https://geodata-mirror.example/data/maxmind/";
+    private static string BaseUrl => AppConfig.Load().UpdateMirrorUrl;
 
     /// <summary>Version/date file at the base URL.</summary>
     private const string RemoteDateFile = "geolite2_data.txt";
@@ -242,7 +242,7 @@ public static class GeoUpdateService
                 // Country data goes to its own directory, and its progress reuses file index
                 // DbFiles.Length, which is the last slot counted in fileCount.
                 int zones = await CountriesUpdateService.UpdateFromZipAsync(
-                    CountriesZipFile,
+                    BaseUrl + CountriesZipFile,
                     AppPaths.CountriesDir,
                     _http,
                     m => AppLogger.Debug("CountriesUpdateService: " + m),
