@@ -2,8 +2,8 @@ namespace FirewallToolkit.Common;
 
 internal static class Constants
 {
-    public const string UpdateArgSource = "--update-source=";
-    public const string UpdateArgTarget = "--update-target=";
+    public const string UpdateArgSource = "--source=";
+    public const string UpdateArgTarget = "--target=";
     public const string LimitedModeArg = "--limited";
     public const string LanguageEnglish = "en";
     public const string LanguageSpanish = "es";
