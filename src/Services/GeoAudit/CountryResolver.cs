@@ -152,7 +152,7 @@ namespace FirewallToolkit.Services.GeoAudit
             // Country names
             if (loc.Contains("COUNTRY") || loc.Contains("OBSERVATION") || loc.Contains("CODE"))
             {
-                if (GeoData.CountryNameToIso2.TryGetValue(val.ToLowerInvariant(), out string cnIso))
+                if (GeoData.CountryNameToIso2.TryGetValue(val, out string cnIso))
                     return cnIso;
             }
 

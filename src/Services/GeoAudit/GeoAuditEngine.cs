@@ -100,7 +100,7 @@ namespace FirewallToolkit.Services.GeoAudit {
 
                 if (!string.IsNullOrEmpty(result.Country))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_Country, result.Country, null);
-                if (!string.IsNullOrEmpty(result.CountryIso))
+                if (!string.IsNullOrEmpty(result.CountryIso) && result.CountryIso != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_CountryIso, result.CountryIso, result.CountryIso);
                 if (!string.IsNullOrEmpty(result.City))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_City, result.City, null);

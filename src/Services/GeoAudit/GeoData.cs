@@ -8,6 +8,14 @@ namespace FirewallToolkit.Services.GeoAudit;
 /// </summary>
 public static class GeoData
 {
+    public const string DateFormatMdY = "M/d/yyyy";
+    public const string DateFormatDmY = "dd/MM/yyyy";
+    public const string DateFormatYmd = "yyyy/M/d";
+    public const string DateFormatYmdDot = "d. M. yyyy";
+    public const string DateFormatDmYDot = "dd.MM.yyyy";
+    public const string DateFormatMdYSlash = "yyyy/MM/dd";
+    public const string DateFormatSweden = "yyyy-MM-dd";
+
     /// <summary>
     /// Windows geographic IDs mapped to country codes. The numbering has gaps, so a missing ID is a
     /// normal miss, not an error. Every table here is filled with a collection initializer, which

@@ -1,0 +1,59 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using FirewallToolkit.Services.GeoAudit;
+
+namespace FirewallToolkit.Tests;
+
+public class GeoAuditTests
+{
+    [Fact]
+    public void RunNamesTheLocaleCountryAsUserSystemAndTimeZoneRegion()
+    {
+        var lang = Environment.GetEnvironmentVariable("LANG");
+        var tz = Environment.GetEnvironmentVariable("TZ");
+        var culture = CultureInfo.CurrentCulture;
+        var rows = new List<GeoAuditRow>();
+        var verdict = new List<string>();
+        try
+        {
+            Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            CultureInfo.CurrentCulture.ClearCachedData();
+            TimeZoneInfo.ClearCachedData();
+
+            // Without network the public IP fetch fails at once; with it, it is bounded by 5 s.
+            new GeoAuditEngine(rows.Add, (text, _) => verdict.Add(text), null!).Run();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANG", lang);
+            Environment.SetEnvironmentVariable("TZ", tz);
+            CultureInfo.CurrentCulture = culture;
+            culture.ClearCachedData();
+            TimeZoneInfo.ClearCachedData();
+        }
+
+        Assert.Contains(rows, r => r.RowType == "Hit" && r.Region == "Germany");
+        Assert.Contains(verdict, l => Regex.IsMatch(l, @"^User region\s+DE\s"));
+        Assert.Contains(verdict, l => Regex.IsMatch(l, @"^System region\s+DE\s"));
+        Assert.Contains(verdict, l => Regex.IsMatch(l, @"^Time zone\s+DE \("));
+    }
+
+    [Theory]
+    [InlineData(".NET", "RegionInfo.CurrentRegion (country ISO)", "DE", "High", "DE")]
+    [InlineData(".NET", "CultureInfo.CurrentCulture", "de-DE", "High", "DE")]
+    [InlineData("Environment", "LANG (locale)", "de_DE.UTF-8", "Low", "DE")]
+    [InlineData("Win32 API GetSystemDefaultLocaleName", "Default locale (machine)", "ru-RU", "Low", "RU")]
+    [InlineData("Environment", "TZ (ActiveTimeZone)", "Europe/Berlin", "TIMEZONE", "DE")]
+    [InlineData("Registry HKLM", @"TimeZoneInformation\TimeZoneKeyName", "W. Europe Standard Time", "TIMEZONE", null)]
+    [InlineData("Registry", @"HKCU\Control Panel\International\sIntlSymbol (currency, from LocaleName)", "RUB", "Medium", "RU")]
+    [InlineData("Certificates (browser trust)", @"Cert:\LocalMachine\Root\0123456789ABCDEF\C (region)", "US", "BROWSER", "US")]
+    [InlineData("Public IP GeoLocation/TimeZone", "CountryCode (ISO)", "NL", "GPS", "NL")]
+    [InlineData("Public IP GeoLocation/TimeZone", "Country", "Netherlands", "GPS", "NL")]
+    public void RowsGetTheLevelAndCountryTheVerdictCounts(string source, string location, string value, string level, string? country)
+    {
+        Assert.Equal(level, CountryResolver.ClassifyLevel(source, location));
+        Assert.Equal(country, CountryResolver.Resolve(location, value));
+    }
+}
