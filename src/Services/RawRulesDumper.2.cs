@@ -1,4 +1,4 @@
-using NetGeoAudit.Models;
+using FirewallToolkit.Models;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,28 +51,28 @@ namespace FirewallToolkit.Services
         }
 
         /// <summary>
-        /// Name is read once and reused for both the sort key and the Name field.
+        /// Local ports are read once and reused for both the sort key and the LocalPorts field.
         /// </summary>
-        private static RuleDump DumpOneRule(dynamic rule)
+        private static RuleDump DumpOneRule(object rule)
         {
             var name = GetString(rule, "Name");
-            var ports = GetLocalPorts(rule);
+            var ports = GetString(rule, "LocalPorts");
             return new RuleDump(
-                SortKey: MakeSortKey(name),
+                SortKey: GetSortKeyFromLocalPorts(ports),
                 LocalPorts: ports,
-                Name: name,
-                Direction: GetInt(rule, "Direction"),
-                Enabled: GetBool(rule, "Enabled"),
-                Action: GetInt(rule, "Action"),
-                Profiles: GetInt(rule, "Profiles"),
-                Protocol: GetInt(rule, "Protocol"),
-                ApplicationName: GetString(rule, "ApplicationName"),
-                ServiceName: GetString(rule, "ServiceName"),
-                RemotePorts: GetString(rule, "RemotePorts"),
-                LocalAddresses: GetString(rule, "LocalAddresses"),
+                RuleName: name,
+                Direction: TryGetBoolOrIntText(rule, "Direction"),
+                Enabled: TryGetBoolOrIntText(rule, "Enabled"),
+                Action: TryGetBoolOrIntText(rule, "Action"),
+                Profiles: TryGetBoolOrIntText(rule, "Profiles"),
+                Protocol: GetInt(rule, "Protocol") switch { 6 => "TCP", ProtocolUdp => "UDP", ProtocolAny => "Any", var p => p?.ToString() ?? ProtectedStrings.NoneValue() },
+                ApplicationName: TryGetString(rule, "ApplicationName") ?? ProtectedStrings.AnyValue(),
+                ServiceName: TryGetString(rule, "ServiceName"),
                 RemoteAddresses: GetString(rule, "RemoteAddresses"),
-                Interfaces: GetList(rule, "Interfaces"),
-                InterfaceTypes: GetString(rule, "InterfaceTypes"));
+                InterfaceTypes: GetString(rule, "InterfaceTypes"),
+                IcmpTypesAndCodes: GetString(rule, "IcmpTypesAndCodes"),
+                EdgeTraversal: TryGetBoolOrIntText(rule, "EdgeTraversal"),
+                LocalAppPackageId: TryGetString(rule, "LocalAppPackageId"));
         }
     }
 }

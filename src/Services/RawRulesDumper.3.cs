@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using NetFwTypeLib;
+using FirewallToolkit.Resources;
 
 namespace FirewallToolkit.Services;
 
@@ -14,6 +15,7 @@ internal static partial class RawRulesDumper
     /// alongside TCP and UDP.
     /// </summary>
     private const int ProtocolAny = 256; // NET_FW_IP_PROTOCOL_ANY
+    private const int ProtocolUdp = (int)NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_UDP;
     /// <summary>
     /// Sort key for rules without a numeric local port, larger than any valid port (max 65535), so
     /// they sort after every ported rule.

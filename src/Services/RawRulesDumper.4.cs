@@ -52,4 +52,33 @@ internal static partial class RawRulesDumper
             return $"<err: {ex.Message}>";
         }
     }
+
+    /// <summary>
+    /// Late-bound read as an int; null when the property is absent, null or not a number.
+    /// </summary>
+    private static int? GetInt(object obj, string propertyName)
+    {
+        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null) is object v ? Convert.ToInt32(v) : null; }
+        catch { return null; }
+    }
+
+    /// <summary>
+    /// Late-bound read as text; an absent or null value gives the empty placeholder.
+    /// </summary>
+    private static string GetString(object obj, string propertyName) =>
+        TryGetProperty(obj, propertyName) ?? ProtectedStrings.NoneValue();
+
+    private static string? TryGetString(object obj, string propertyName)
+    {
+        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null) as string; }
+        catch { return null; }
+    }
+
+    private static string? TryGetProperty(object obj, string propertyName)
+    {
+        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null)?.ToString(); }
+        catch { return null; }
+    }
+
+    private static string BuildFileName() => "Firewall_Rules_Dump.txt";
 }

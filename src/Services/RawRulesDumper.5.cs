@@ -23,7 +23,7 @@ internal static partial class RawRulesDumper
         foreach (dynamic rule in policyClass.Rules)
         {
             // if we are not avoiding disabled rules, or the rule is not disabled
-            if (!includeDisabled && GetBool(rule, "Enabled") is not true)
+            if (!includeDisabled && TryGetBoolNullable(rule, "Enabled") is not true)
             {
                 // A rule is kept when includeDisabled is true or when Enabled reads as exactly
                 // true. A missing or unreadable Enabled value counts as not enabled.
@@ -37,7 +37,7 @@ internal static partial class RawRulesDumper
                 continue;
             }
 
-            dynamic ruleName = GetRuleName(rule);
+            dynamic ruleName = PickRuleName(rule);
             dynamic applicationName = GetString(rule, "ApplicationName");
 
             // The settings are listed in alphabetical order of their names. The name and
@@ -45,30 +45,30 @@ internal static partial class RawRulesDumper
             // passed to InboundRuleInfo.
             List<KeyValuePair<string, string>> properties = new List<KeyValuePair<string, string>>
             {
-                new KeyValuePair<string, string>("Action", GetIntString(rule, "Action")),
+                new KeyValuePair<string, string>("Action", TryGetBoolOrIntText(rule, "Action")),
                 new KeyValuePair<string, string>("ApplicationName", applicationName),
                 new KeyValuePair<string, string>("Description", GetString(rule, "Description")),
-                new KeyValuePair<string, string>("Direction", GetIntString(rule, "Direction")),
-                new KeyValuePair<string, string>("EdgeTraversal", GetFlagString(rule, "EdgeTraversal")),
-                new KeyValuePair<string, string>("EdgeTraversalOptions", GetIntString(rule, "EdgeTraversalOptions")),
-                new KeyValuePair<string, string>("Enabled", GetBoolString(rule, "Enabled")),
+                new KeyValuePair<string, string>("Direction", TryGetBoolOrIntText(rule, "Direction")),
+                new KeyValuePair<string, string>("EdgeTraversal", TryGetBoolOrIntText(rule, "EdgeTraversal")),
+                new KeyValuePair<string, string>("EdgeTraversalOptions", TryGetBoolOrIntText(rule, "EdgeTraversalOptions")),
+                new KeyValuePair<string, string>("Enabled", TryGetBoolOrIntText(rule, "Enabled")),
                 new KeyValuePair<string, string>("Grouping", GetString(rule, "Grouping")),
                 new KeyValuePair<string, string>("IcmpTypesAndCodes", GetString(rule, "IcmpTypesAndCodes")),
-                new KeyValuePair<string, string>("Interfaces", GetArrayString(rule, "Interfaces")),
+                new KeyValuePair<string, string>("Interfaces", TryGetVariantArrayText(rule, "Interfaces")),
                 new KeyValuePair<string, string>("InterfaceTypes", GetString(rule, "InterfaceTypes")),
                 new KeyValuePair<string, string>("LocalAddresses", GetString(rule, "LocalAddresses")),
                 new KeyValuePair<string, string>("LocalAppPackageId", GetString(rule, "LocalAppPackageId")),
                 new KeyValuePair<string, string>("LocalPorts", GetString(rule, "LocalPorts")),
                 new KeyValuePair<string, string>("LocalUserAuthorizedList", GetString(rule, "LocalUserAuthorizedList")),
                 new KeyValuePair<string, string>("LocalUserOwner", GetString(rule, "LocalUserOwner")),
-                new KeyValuePair<string, string>("Profiles", GetIntString(rule, "Profiles")),
-                new KeyValuePair<string, string>("Protocol", GetIntString(rule, "Protocol")),
+                new KeyValuePair<string, string>("Profiles", TryGetBoolOrIntText(rule, "Profiles")),
+                new KeyValuePair<string, string>("Protocol", TryGetBoolOrIntText(rule, "Protocol")),
                 new KeyValuePair<string, string>("RemoteAddresses", GetString(rule, "RemoteAddresses")),
                 new KeyValuePair<string, string>("RemoteMachineAuthorizedList", GetString(rule, "RemoteMachineAuthorizedList")),
                 new KeyValuePair<string, string>("RemotePorts", GetString(rule, "RemotePorts")),
                 new KeyValuePair<string, string>("RemoteUserAuthorizedList", GetString(rule, "RemoteUserAuthorizedList")),
                 new KeyValuePair<string, string>("RuleName", ruleName),
-                new KeyValuePair<string, string>("SecureFlags", GetIntString(rule, "SecureFlags")),
+                new KeyValuePair<string, string>("SecureFlags", TryGetBoolOrIntText(rule, "SecureFlags")),
                 new KeyValuePair<string, string>("ServiceName", GetString(rule, "ServiceName"))
             };
 

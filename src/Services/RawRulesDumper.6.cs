@@ -29,37 +29,37 @@ internal static partial class RawRulesDumper
         {
             // Ordinal case-insensitive comparison; when several rules share a display name, only
             // the first one enumerated is dumped.
-            if (!string.Equals(ReadName(existing), displayName, StringComparison.OrdinalIgnoreCase)) continue;
+            if (!string.Equals(PickRuleName(existing), displayName, StringComparison.OrdinalIgnoreCase)) continue;
 
             // Every value is converted to a string, so integers, flags and arrays appear as text
             // rather than typed values.
             return new List<KeyValuePair<string, string>>
             {
-                new("Action", ReadInt(existing, "Action")),
-                new("Grouping", ReadString(existing, "Grouping")),
-                new("Description", ReadString(existing, "Description")),
-                new("Direction", ReadInt(existing, "Direction")),
-                new("Enabled", ReadBool(existing, "Enabled")),
-                new("Protocol", ReadInt(existing, "Protocol")),
-                new("Profiles", ReadProfiles(existing, "Profiles")),
-                new("LocalPorts", ReadString(existing, "LocalPorts")),
-                new("RemotePorts", ReadString(existing, "RemotePorts")),
-                new("Interfaces", ReadArray(existing, "Interfaces")),
-                new("LocalAddresses", ReadString(existing, "LocalAddresses")),
-                new("RemoteAddresses", ReadString(existing, "RemoteAddresses")),
-                new("ApplicationName", ReadString(existing, "ApplicationName")),
-                new("ServiceName", ReadString(existing, "ServiceName")),
-                new("IcmpTypesAndCodes", ReadString(existing, "IcmpTypesAndCodes")),
-                new("InterfaceTypes", ReadString(existing, "InterfaceTypes")),
-                new("EdgeTraversal", ReadInt(existing, "EdgeTraversal")),
-                new("EdgeTraversalOptions", ReadInt(existing, "EdgeTraversalOptions")),
-                new("LocalAppPackageId", ReadString(existing, "LocalAppPackageId")),
-                new("LocalUserOwner", ReadString(existing, "LocalUserOwner")),
-                new("LocalUserAuthorizedList", ReadString(existing, "LocalUserAuthorizedList")),
-                new("RemoteUserAuthorizedList", ReadString(existing, "RemoteUserAuthorizedList")),
-                new("Name", ReadName(existing)),
-                new("SecureFlags", ReadInt(existing, "SecureFlags")),
-                new("RemoteMachineAuthorizedList", ReadString(existing, "RemoteMachineAuthorizedList")),
+                new("Action", TryGetBoolOrIntText(existing, "Action")),
+                new("Grouping", GetString(existing, "Grouping")),
+                new("Description", GetString(existing, "Description")),
+                new("Direction", TryGetBoolOrIntText(existing, "Direction")),
+                new("Enabled", TryGetBoolOrIntText(existing, "Enabled")),
+                new("Protocol", TryGetBoolOrIntText(existing, "Protocol")),
+                new("Profiles", TryGetBoolOrIntText(existing, "Profiles")),
+                new("LocalPorts", GetString(existing, "LocalPorts")),
+                new("RemotePorts", GetString(existing, "RemotePorts")),
+                new("Interfaces", TryGetVariantArrayText(existing, "Interfaces")),
+                new("LocalAddresses", GetString(existing, "LocalAddresses")),
+                new("RemoteAddresses", GetString(existing, "RemoteAddresses")),
+                new("ApplicationName", GetString(existing, "ApplicationName")),
+                new("ServiceName", GetString(existing, "ServiceName")),
+                new("IcmpTypesAndCodes", GetString(existing, "IcmpTypesAndCodes")),
+                new("InterfaceTypes", GetString(existing, "InterfaceTypes")),
+                new("EdgeTraversal", TryGetBoolOrIntText(existing, "EdgeTraversal")),
+                new("EdgeTraversalOptions", TryGetBoolOrIntText(existing, "EdgeTraversalOptions")),
+                new("LocalAppPackageId", GetString(existing, "LocalAppPackageId")),
+                new("LocalUserOwner", GetString(existing, "LocalUserOwner")),
+                new("LocalUserAuthorizedList", GetString(existing, "LocalUserAuthorizedList")),
+                new("RemoteUserAuthorizedList", GetString(existing, "RemoteUserAuthorizedList")),
+                new("Name", PickRuleName(existing)),
+                new("SecureFlags", TryGetBoolOrIntText(existing, "SecureFlags")),
+                new("RemoteMachineAuthorizedList", GetString(existing, "RemoteMachineAuthorizedList")),
             };
         }
 

@@ -13,7 +13,7 @@ namespace FirewallToolkit.Services;
 /// </summary>
 internal static partial class RawRulesDumper
 {
-    private static readonly Regex PortRegex = new(@"^(?<proto>TCP|UDP):\d+:(?<address>.*)$", RegexOptions.Compiled);
+    private static readonly Regex PortRegex = new(@"\d+", RegexOptions.Compiled);
 
     internal sealed record DumpResult(
         string ReportPath,
@@ -44,7 +44,7 @@ internal static partial class RawRulesDumper
         string Profiles,
         string RemoteAddresses,
         string ApplicationName,
-        string ServiceName,
+        string? ServiceName,
         string InterfaceTypes,
         string IcmpTypesAndCodes,
         string EdgeTraversal,
@@ -87,7 +87,7 @@ internal static partial class RawRulesDumper
                 EdgeTraversal: r.EdgeTraversal ?? string.Empty,
                 LocalAppPackageId: r.LocalAppPackageId,
                 PFN: r.PFN);
-            if (r.Action == "allow") { block.Add(rd); } else { dump.Add(rd); }
+            if (r.Action == "1") { dump.Add(rd); } else { block.Add(rd); }
         }
 
         // Each group is sorted on its own, so the order holds only within a group, never across
@@ -117,7 +117,7 @@ internal static partial class RawRulesDumper
             var block = new List<RulesDatabase.RuleRecord>();
             foreach (var r in records)
             {
-                if (r.Action == "allow") { block.Add(r); } else { dump.Add(r); }
+                if (r.Action == "1") { dump.Add(r); } else { block.Add(r); }
             }
 
             // The ordinal, case-insensitive comparison gives the same order on every machine

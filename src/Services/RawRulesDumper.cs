@@ -47,7 +47,7 @@ internal static partial class RawRulesDumper
 
             dynamic rule = r;
 
-			if (GetBool(rule, "Enabled") is bool enabled && enabled)
+			if (TryGetBoolNullable(rule, "Enabled") is bool enabled && enabled)
 			{
 				dynamic direction = GetInt(rule, "Direction");
 				// Only inbound rules (Direction 1) are reported; anything else, including a
@@ -103,14 +103,14 @@ internal static partial class RawRulesDumper
                             }
                         }
 
-                        dynamic dump = ToRuleDump(rule);
+                        RuleDump dump = DumpOneRule(rule);
                         AppLogger.Debug(string.Format(
                             Strings.RawRules_RuleDebugFormat,
-                            dump.Name, dump.Action, dump.Protocol, dump.LocalPorts, dump.ApplicationPath));
+                            dump.RuleName, dump.Action, dump.Protocol, dump.LocalPorts, dump.ApplicationName));
 
                         // AnyApp keeps only rules not tied to a program, service or package: the
                         // path must be "*", the service absent or "*", and no package.
-                        if (filters.AnyApp && (dump.ApplicationPath != "*" || (dump.ServiceName != null && dump.ServiceName != "*") || dump.PackageId != null))
+                        if (filters.AnyApp && (dump.ApplicationName != "*" || (dump.ServiceName != null && dump.ServiceName != "*") || dump.LocalAppPackageId != null))
                         {
                             continue;
                         }
@@ -145,7 +145,7 @@ internal static partial class RawRulesDumper
                         }
 
                         // Optional: exact app filter (if provided)
-                        if (filters.AppFilter != null && !string.Equals(dump.ApplicationPath, filters.AppFilter, StringComparison.OrdinalIgnoreCase))
+                        if (filters.AppFilter != null && !string.Equals(dump.ApplicationName, filters.AppFilter, StringComparison.OrdinalIgnoreCase))
                         {
                             continue;
                         }
