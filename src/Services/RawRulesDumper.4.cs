@@ -74,9 +74,16 @@ internal static partial class RawRulesDumper
         catch { return null; }
     }
 
+    /// <summary>
+    /// An array (Interfaces) is joined with ';', the separator CreateInboundRule splits on.
+    /// </summary>
     private static string? TryGetProperty(object obj, string propertyName)
     {
-        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null)?.ToString(); }
+        try
+        {
+            var v = obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null);
+            return v is object[] arr ? string.Join(";", arr) : v?.ToString();
+        }
         catch { return null; }
     }
 

@@ -54,7 +54,7 @@ internal static partial class RawRulesDumper
                 new KeyValuePair<string, string>("Enabled", TryGetBoolOrIntText(rule, "Enabled")),
                 new KeyValuePair<string, string>("Grouping", GetString(rule, "Grouping")),
                 new KeyValuePair<string, string>("IcmpTypesAndCodes", GetString(rule, "IcmpTypesAndCodes")),
-                new KeyValuePair<string, string>("Interfaces", TryGetVariantArrayText(rule, "Interfaces")),
+                new KeyValuePair<string, string>("Interfaces", GetString(rule, "Interfaces")),
                 new KeyValuePair<string, string>("InterfaceTypes", GetString(rule, "InterfaceTypes")),
                 new KeyValuePair<string, string>("LocalAddresses", GetString(rule, "LocalAddresses")),
                 new KeyValuePair<string, string>("LocalAppPackageId", GetString(rule, "LocalAppPackageId")),

@@ -26,8 +26,8 @@ internal static partial class RawRulesDumper
         // only on a TCP or UDP rule.
         int protVal; if (int.TryParse(rec.Protocol, out protVal)) r.Protocol = protVal;
         int profVal; if (int.TryParse(rec.Profiles, out profVal)) r.Profiles = profVal;
-        if (!string.IsNullOrEmpty(rec.Description)) r.Description = rec.Description;
-        if (!string.IsNullOrEmpty(rec.Grouping)) r.Grouping = rec.Grouping;
+        if (!string.IsNullOrEmpty(rec.Description) && rec.Description != ProtectedStrings.NoneValue()) r.Description = rec.Description;
+        if (!string.IsNullOrEmpty(rec.Grouping) && rec.Grouping != ProtectedStrings.NoneValue()) r.Grouping = rec.Grouping;
         // 6 is TCP. If the protocol did not parse, protVal is 0, so ports are skipped and a record
         // without a protocol still produces a rule.
         if (protVal == 6 || protVal == ProtocolUdp)

@@ -233,14 +233,14 @@ internal static partial class RawRulesDumper
                 }
                 // Pick out the two pieces we care about: SID + PFN.
                 string? sid = null, pfn = null;
-                // Registry rule values are '|'-separated fields, and only the app and PFN fields
-                // are kept. If a field repeats, the last occurrence wins.
+                // Registry rule values are '|'-separated fields, and only the package SID and PFN
+                // fields are kept. If a field repeats, the last occurrence wins.
                 foreach (var field in raw.Split('|'))
                 {
-                    if (field.StartsWith("App=@{", StringComparison.Ordinal)) sid = field[5..];
+                    if (field.StartsWith("AppPkgId=", StringComparison.Ordinal)) sid = field[9..];
                     else if (field.StartsWith("PFN=", StringComparison.Ordinal)) pfn = field[4..];
                 }
-                // A rule without an app field or with an empty PFN adds nothing.
+                // A rule without a package SID field or with an empty PFN adds nothing.
                 if (sid is not null && pfn is not null && pfn.Length > 0)
                 {
                     // TryAdd keeps the first PFN seen for a SID, and later duplicates are ignored
