@@ -52,4 +52,40 @@ internal static partial class RawRulesDumper
             return $"<err: {ex.Message}>";
         }
     }
+
+    /// <summary>
+    /// Late-bound read as an int; null when the property is absent, null or not a number.
+    /// </summary>
+    private static int? GetInt(object obj, string propertyName)
+    {
+        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null) is object v ? Convert.ToInt32(v) : null; }
+        catch { return null; }
+    }
+
+    /// <summary>
+    /// Late-bound read as text; an absent or null value gives the empty placeholder.
+    /// </summary>
+    private static string GetString(object obj, string propertyName) =>
+        TryGetProperty(obj, propertyName) ?? ProtectedStrings.NoneValue();
+
+    private static string? TryGetString(object obj, string propertyName)
+    {
+        try { return obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null) as string; }
+        catch { return null; }
+    }
+
+    /// <summary>
+    /// An array (Interfaces) is joined with ';', the separator CreateInboundRule splits on.
+    /// </summary>
+    private static string? TryGetProperty(object obj, string propertyName)
+    {
+        try
+        {
+            var v = obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null);
+            return v is object[] arr ? string.Join(";", arr) : v?.ToString();
+        }
+        catch { return null; }
+    }
+
+    private static string BuildFileName() => "Firewall_Rules_Dump.txt";
 }
