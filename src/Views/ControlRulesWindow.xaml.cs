@@ -146,6 +146,7 @@ namespace FirewallToolkit.Views
         private void IpSearchBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Only digits pass. Dots come from the automatic insertion above or from Space.
+            if (string.IsNullOrEmpty(e.Text)) return;
             if (!char.IsDigit(e.Text[0]))
             {
                 e.Handled = true;
@@ -557,9 +558,9 @@ namespace FirewallToolkit.Views
                 return;
 
             // The handler is removed before Close so the log window cannot call back into this
-            // method. Close is called only while the window is still loaded.
+            // method. Close is called only while the window is still loaded and not already closing.
             _logWindow.Reattached -= ReattachLog;
-            if (_logWindow.IsLoaded)
+            if (_logWindow.IsLoaded && !_logWindow.IsClosing)
                 _logWindow.Close();
 
             _logWindow = null;

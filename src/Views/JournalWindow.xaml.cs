@@ -1,0 +1,25 @@
+using System;
+
+namespace FirewallToolkit.Views;
+
+/// <summary>
+/// Shows the action journal of the Control Rules view model it is given as DataContext.
+/// </summary>
+public partial class JournalWindow : Wpf.Ui.Controls.FluentWindow
+{
+    /// <summary>
+    /// Raised when the window has closed.
+    /// </summary>
+    public event Action? Reattached;
+
+    public JournalWindow()
+    {
+        InitializeComponent();
+    }
+
+    protected override void OnClosed(EventArgs e)
+    {
+        base.OnClosed(e);
+        Reattached?.Invoke();
+    }
+}
