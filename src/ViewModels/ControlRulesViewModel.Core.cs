@@ -129,7 +129,6 @@ public partial class ControlRulesViewModel
         HistoryRuleSearchText = string.Empty;
         HistoryPortSearchText = string.Empty;
         HistoryIpSearchText = string.Empty;
-        HistorySelectedAction = null!;
 
         foreach (var entry in _journal.Entries) JournalEntries.Add(entry);
         LoadHistory();
@@ -199,15 +198,15 @@ public partial class ControlRulesViewModel
         }
     }
 
-    private (List<(RuleDisplayItem, List<KeyValuePair<string, string>>)>, List<AppDisplayItem>, List<GroupDisplayItem>) ReadRules()
+    private (List<(RuleDisplayItem Rule, List<KeyValuePair<string, string>> Properties)>, List<AppDisplayItem>, List<GroupDisplayItem>) ReadRules()
     {
         var infos = RawRulesDumper.GetAllInboundRules(includeDisabled: true);
-        var rules = infos.Select((info, i) => (ToRuleItem(info.Properties, i), info.Properties)).ToList();
-        var apps = rules.Select(r => r.Item1.ApplicationPath).Where(p => p != "Any")
+        var rules = infos.Select((info, i) => (Rule: ToRuleItem(info.Properties, i), info.Properties)).ToList();
+        var apps = rules.Select(r => r.Rule.ApplicationPath).Where(p => p != "Any")
             .Distinct(StringComparer.OrdinalIgnoreCase).Select(ToAppItem).ToList();
         foreach (var (rule, _) in rules)
             rule.FileHash = apps.FirstOrDefault(a => SamePath(a.FullPath, rule.ApplicationPath))?.FileHash;
-        var groups = rules.Select(r => r.Item1.Grouping).Where(g => g.Length > 0)
+        var groups = rules.Select(r => r.Rule.Grouping).Where(g => g.Length > 0)
             .Distinct(StringComparer.OrdinalIgnoreCase).Select(g => new GroupDisplayItem { GroupName = g }).ToList();
         return (rules, apps, groups);
     }
@@ -263,7 +262,7 @@ public partial class ControlRulesViewModel
             RemoteAddress = ControlRulesRiskRegistry.IsAny(remote) ? "Any" : remote,
             ApplicationPath = appPath,
             Grouping = ControlRulesRiskRegistry.IsAny(Get("Grouping")) ? string.Empty : Get("Grouping"),
-            TooltipText = Get("Description"),
+            TooltipText = ControlRulesRiskRegistry.IsAny(Get("Description")) ? string.Empty : Get("Description"),
             IsEnabled = enabled,
             LocalAppPackageId = ControlRulesRiskRegistry.IsAny(package) ? null : package,
             RawProfiles = profiles,
@@ -285,9 +284,6 @@ public partial class ControlRulesViewModel
             ("DefaultText", $"{AllApps.Count} programs, {AllGroups.Count} groups"),
         ]);
     }
-
-    [RelayCommand]
-    private Task Reload() => LoadRulesAsync();
 
     // ── Select and read ──
 
@@ -566,9 +562,10 @@ public partial class ControlRulesViewModel
         if (_suppressHistorySync) return;
         _suppressHistorySync = true;
         HistorySelectedApp = null;
-        HistorySelectedAction = null!;
+        HistorySelectedAction = HistoryActions.FirstOrDefault(a => a.InternalId == value?.InternalId)!;
         foreach (var a in HistoryActions) a.SortIndex = value == null || a.InternalId == value.InternalId ? 0 : 1;
         foreach (var a in HistoryApps) a.SortIndex = value == null || SamePath(a.FullPath, value.ApplicationPath) ? 0 : 1;
+        foreach (var r in HistoryRules) r.SortIndex = 0;
         if (value != null && _historyRecords.TryGetValue(value, out var rec))
         {
             var lines = new List<(string ColorName, string Line)> { ("AccentText", $"\u2192 {rec.RuleName} ({value.ActionDate})") };
@@ -598,6 +595,7 @@ public partial class ControlRulesViewModel
         foreach (var r in HistoryRules) r.SortIndex = value == null || SamePath(r.ApplicationPath, value.FullPath) ? 0 : 1;
         foreach (var a in HistoryActions)
             a.SortIndex = value == null || HistoryRules.Any(r => r.SortIndex == 0 && r.InternalId == a.InternalId) ? 0 : 1;
+        foreach (var a in HistoryApps) a.SortIndex = 0;
         _suppressHistorySync = false;
     }
 
