@@ -1,6 +1,8 @@
 using System.IO;
 using FirewallToolkit.Models;
 using FirewallToolkit.Services;
+using FirewallToolkit.ViewModels;
+using S = FirewallToolkit.ViewModels.ControlRulesRiskRegistry.Severity;
 
 namespace FirewallToolkit.Tests;
 
@@ -75,5 +77,30 @@ public class ControlRulesTests
             Assert.Null(hashes.GetFileHash(path + ".missing"));
         }
         finally { File.Delete(path); }
+    }
+}
+
+public class ControlRulesRiskRegistryTests
+{
+    [Theory]
+    [InlineData(false, true, true, true, true, S.Gray)]
+    [InlineData(true, false, true, true, true, S.Green)]
+    [InlineData(true, true, false, true, false, S.Blue)]
+    [InlineData(true, true, false, true, true, S.Yellow)]
+    [InlineData(true, true, true, false, true, S.Violet)]
+    [InlineData(true, true, true, true, true, S.Red)]
+    public void RuleSeverityFollowsTheRulesLegend(bool enabled, bool allow, bool anyProgram, bool anyPort, bool anyAddress, int expected)
+    {
+        Assert.Equal(expected, ControlRulesRiskRegistry.RuleSeverity(enabled, allow, anyProgram, anyPort, anyAddress));
+    }
+
+    [Theory]
+    [InlineData(false, VerifyFiles.SignatureStatus.NotVerified, S.NotVerified)]
+    [InlineData(true, VerifyFiles.SignatureStatus.Unsigned, S.Marked)]
+    [InlineData(false, VerifyFiles.SignatureStatus.Signed, S.Signed)]
+    [InlineData(false, VerifyFiles.SignatureStatus.Missing, S.Unsigned)]
+    public void AppSeverityFollowsTheProcessesLegend(bool marked, VerifyFiles.SignatureStatus status, int expected)
+    {
+        Assert.Equal(expected, ControlRulesRiskRegistry.AppSeverity(marked, status));
     }
 }
