@@ -238,8 +238,8 @@ internal static class AuthMonitorService
         {
             "0x0"          => AppStrings.AuthMonitor.StatusSuccess,
             "0x6"          => AppStrings.AuthMonitor.StatusUserNotFound,
-            "0xc"          => AppStrings.AuthMonitor.StatusLocked,
-            "0x12"         => AppStrings.AuthMonitor.StatusAccountRestricted,
+            "0xc"          => AppStrings.AuthMonitor.StatusAccountRestricted,
+            "0x12"         => AppStrings.AuthMonitor.StatusLocked,
             "0x18"         => AppStrings.AuthMonitor.StatusWrongPassword,
             _              => AppStrings.AuthMonitor.StatusUnknown
         };
@@ -266,8 +266,8 @@ internal static class AuthMonitorService
         {
             "0xc0000064" => AppStrings.AuthMonitor.StatusUserNotFound,
             "0xc000006d" => AppStrings.AuthMonitor.StatusWrongPassword,
-            "0xc000006a" => AppStrings.AuthMonitor.StatusLocked,
-            "0xc0000234" => AppStrings.AuthMonitor.StatusAccountRestricted,
+            "0xc000006a" => AppStrings.AuthMonitor.StatusWrongPassword,
+            "0xc0000234" => AppStrings.AuthMonitor.StatusLocked,
             _            => AppStrings.AuthMonitor.StatusUnknown
         };
     }

@@ -320,10 +320,10 @@ internal sealed class KernelNetworkMonitor : IDisposable
             // The callback runs synchronously on the ETW thread, so a slow handler delays all
             // later events. The timestamp is local time at handling, not the event's own time.
             _onEvent?.Invoke(new NetworkConnectionEvent(
-                Timestamp: DateTime.Now,
-                ProcessId: pid,
+                Time: DateTime.Now,
+                Pid: pid,
                 Family: family,
-                RemoteAddress: remoteStr,
+                RemoteIp: remoteStr,
                 RemotePort: remotePort,
                 Protocol: protocol));
         }

@@ -4,7 +4,7 @@ namespace FirewallToolkit.Services;
 internal sealed record NetstatEntry(
     string Proto,
     string LocalAddr,
-    string Interface,
+    string InterfaceName,
     int LocalPort,
     string RemoteAddr,
     int RemotePort,
@@ -15,4 +15,4 @@ internal sealed record NetstatEntry(
     string City,
     string Isp,
     string Dns,
-    string FullPath = "");
+    string ProcessPath = "");

@@ -204,7 +204,7 @@ internal static class NetstatService
                         // A fresh cache is passed on purpose: each event queries the path anew.
                         var procPath = GetProcessPath(evt.Pid, new Dictionary<int, string>());
                         
-                        var isV6 = evt.Family == NetFamily.V6;
+                        var isV6 = evt.Family == NetFamily.IPv6;
                         var protoStr = evt.Protocol == ST.N64Constants.Tcp
                             ? (isV6 ? ST.N68Constants.Tcpv6 : ST.N64Constants.Tcp)
                             : (isV6 ? ST.N69Constants.Udpv6 : ST.N65Constants.Udp);
@@ -698,14 +698,14 @@ internal static class NetstatService
             1 => ST.N15Constants.Tclose,
             2 => ST.N16Constants.Listen,
             3 => ST.N17Constants.Syn,
-            4 => ST.N18Constants.Established,
-            5 => ST.N19Constants.Timewait,
+            4 => ST.N25Constants.Syn,
+            5 => ST.N18Constants.Established,
             6 => ST.N20Constants.Fin,
             7 => ST.N21Constants.Close,
             8 => ST.N22Constants.Cwait,
-            9 => ST.N23Constants.Last,
-            10 => ST.N24Constants.Close,
-            11 => ST.N25Constants.Syn,
+            9 => ST.N24Constants.Close,
+            10 => ST.N23Constants.Last,
+            11 => ST.N19Constants.Timewait,
             12 => ST.N26Constants.Deleted,
             _ => state.ToString()
         };

@@ -49,7 +49,7 @@ internal sealed class WfpFilterResolver : IDisposable
         [new Guid("49cb6c55-61fa-47fc-8c95-c42c197f49a6")] = "ALE Auth Listen (IPv4)",
         [new Guid("12f98a94-7c5c-47bf-8ef5-7ba8c91e79cb")] = "ALE Auth Listen (IPv6)",
         [new Guid("4e1ed22a-a17d-4b06-a0f7-a09b29c9cb6a")] = "ALE Flow Established (IPv4)",
-        [new Guid("a477c84a-5da6-4ab8-ba27-6f8b42e2x238")] = "ALE Flow Established (IPv6)",
+        [new Guid("7021d2b3-dfa4-406e-afeb-6afaf7e70efd")] = "ALE Flow Established (IPv6)",
         [new Guid("ba7c643b-7a29-4ef8-b293-41e05e28d861")] = "ALE Endpoint Closed (IPv4)",
         [new Guid("e8c4d4bc-06b1-4635-ae14-9250a77e6c66")] = "ALE Endpoint Closed (IPv6)",
         [new Guid("0bcadefb-7287-45a3-8d9e-c9e695433e21")] = "Inbound MAC Frame (IPv6)",

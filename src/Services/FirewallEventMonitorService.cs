@@ -1,0 +1,122 @@
+using FirewallToolkit.Common;
+using System.Collections.Generic;
+using System.Diagnostics.Eventing.Reader;
+using System.Xml.Linq;
+
+namespace FirewallToolkit.Services;
+
+/// <summary>
+/// Watches the Security log's Filtering Platform connection events: 5156 (allowed) and 5157
+/// (blocked). Windows writes them only while "Filtering Platform Connection" auditing is on.
+/// </summary>
+internal static class FirewallEventMonitorService
+{
+    private const string SecurityQuery =
+        "<QueryList><Query Id='0' Path='Security'>" +
+        "<Select Path='Security'>*[System[(EventID=5156 or EventID=5157)]]</Select>" +
+        "</Query></QueryList>";
+
+    public static async Task RunAsync(GeoIpService geoIp, Action<FirewallAllowEvent> onAllow,
+        Action<FirewallBlockEvent_v2> onBlock, CancellationToken ct)
+    {
+        AppLogger.Info("[FirewallEvents] Starting Security log monitor");
+        await Task.Run(async () =>
+        {
+            try
+            {
+                using var resolver = new WfpFilterResolver();
+                var query = new EventLogQuery(AppStrings.AuthMonitor.SecurityLogName, PathType.LogName, SecurityQuery);
+                using var watcher = new EventLogWatcher(query);
+                // As in AuthMonitorService, every exception is caught inside the async handler,
+                // and the callbacks run on the watcher's thread.
+                watcher.EventRecordWritten += async (_, args) =>
+                {
+                    if (ct.IsCancellationRequested) return;
+                    try
+                    {
+                        var record = args.EventRecord;
+                        if (record is null) return;
+
+                        var doc = XDocument.Parse(record.ToXml());
+                        XNamespace ns = doc.Root?.GetDefaultNamespace() ?? XNamespace.None;
+                        var dataNodes = doc.Descendants(ns + AppStrings.AuthMonitor.DataNode).ToList();
+
+                        ulong.TryParse(GetNamedData(dataNodes, "FilterRTID"), out var filterId);
+                        var filter = resolver.Resolve(filterId);
+                        // Source is the local end and Dest the remote end, whatever the direction.
+                        var remoteIp = GetNamedData(dataNodes, "DestAddress");
+
+                        string country = "", city = "", isp = "", dns = "";
+                        if (!GeoIpService.IsLocalIp(remoteIp))
+                        {
+                            try
+                            {
+                                var geo = await geoIp.LookupAsync(remoteIp, ct);
+                                (country, city, isp, dns) = (geo.Country, geo.City, geo.Isp, geo.Dns);
+                            }
+                            catch { }
+                        }
+
+                        var time = record.TimeCreated ?? DateTime.Now;
+                        var pid = GetNamedDataInt(dataNodes, "ProcessID");
+                        var app = GetNamedData(dataNodes, "Application");
+                        var direction = MapDirection(GetNamedData(dataNodes, "Direction"));
+                        var localIp = GetNamedData(dataNodes, "SourceAddress");
+                        var localPort = GetNamedDataInt(dataNodes, "SourcePort");
+                        var remotePort = GetNamedDataInt(dataNodes, "DestPort");
+                        var protocol = MapProtocol(GetNamedDataInt(dataNodes, "Protocol"));
+
+                        if (record.Id == 5156)
+                            onAllow(new FirewallAllowEvent(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
+                                protocol, filterId, filter.FilterName, filter.ProviderName, filter.LayerName, filter.SubLayerName,
+                                filter.Action, country, city, isp, dns));
+                        else
+                            onBlock(new FirewallBlockEvent_v2(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
+                                protocol, filterId, filter.FilterName, filter.ProviderName, filter.LayerName, filter.SubLayerName,
+                                filter.Action, country, city, isp, dns));
+                    }
+                    catch (OperationCanceledException) { }
+                    catch (Exception ex) { AppLogger.Error("[FirewallEvents] Failed to process event: " + ex.Message, ex); }
+                };
+
+                watcher.Enabled = true;
+                AppLogger.Info("[FirewallEvents] Watching Security log");
+                try { await Task.Delay(-1, ct); }
+                catch (OperationCanceledException) { }
+                watcher.Enabled = false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                AppLogger.Error("[FirewallEvents] Access to the Security log was denied - run as administrator");
+            }
+            catch (Exception ex)
+            {
+                AppLogger.Error("[FirewallEvents] Failed to start: " + ex.Message, ex);
+            }
+        }, ct);
+        AppLogger.Info("[FirewallEvents] Stopped");
+    }
+
+    private static string GetNamedData(List<XElement> dataElements, string name)
+        => dataElements.FirstOrDefault(e => e.Attribute(AppStrings.AuthMonitor.AttrName)?.Value == name)?.Value ?? "";
+
+    private static int GetNamedDataInt(List<XElement> dataElements, string name)
+        => int.TryParse(GetNamedData(dataElements, name), out var value) ? value : 0;
+
+    /// <summary>The event data holds the direction as a message reference.</summary>
+    private static string MapDirection(string direction) => direction switch
+    {
+        "%%14592" => "Inbound",
+        "%%14593" => "Outbound",
+        _ => direction
+    };
+
+    private static string MapProtocol(int protocol) => protocol switch
+    {
+        1 => "ICMP",
+        6 => "TCP",
+        17 => "UDP",
+        58 => "ICMPv6",
+        _ => protocol.ToString()
+    };
+}
