@@ -40,6 +40,7 @@ public partial class FirewallBuilderPage : Page
     private void IpBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
     {
         // Csak számot, pontot, elválasztójelet és per-jelet fogadunk el
+        if (string.IsNullOrEmpty(e.Text)) return;
         char c = e.Text[0];
         if (!char.IsDigit(c) && c != '.' && c != '-' && c != '/')
         {
