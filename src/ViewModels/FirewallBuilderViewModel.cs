@@ -4,6 +4,7 @@ using FirewallToolkit.Common;
 using FirewallToolkit.Models;
 using FirewallToolkit.Resources;
 using FirewallToolkit.Services;
+using FirewallToolkit.Services.GeoAudit;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -58,7 +59,7 @@ public partial class FirewallBuilderViewModel : ObservableObject
     internal static List<CountryItem> ListCountries(string dir, string filter) =>
         !Directory.Exists(dir) ? [] : Directory.EnumerateFiles(dir, "*.zone")
             .Select(f => Path.GetFileNameWithoutExtension(f).ToUpperInvariant())
-            .Select(code => new CountryItem(code, code))
+            .Select(code => new CountryItem(code, CountryResolver.GetCountryName(code)))
             .Where(c => c.Name.Contains(filter, StringComparison.OrdinalIgnoreCase) || c.Code.Contains(filter, StringComparison.OrdinalIgnoreCase))
             .OrderBy(c => c.Name)
             .ToList();
@@ -86,6 +87,8 @@ public partial class FirewallBuilderViewModel : ObservableObject
                 EdgeTraversal = bool.FalseString,
                 EdgeTraversalOptions = "0",
                 SecureFlags = "0",
+                Description = ProtectedStrings.NoneValue(),
+                Grouping = ProtectedStrings.NoneValue(),
                 ApplicationName = ProtectedStrings.NoneValue(),
                 ServiceName = ProtectedStrings.NoneValue(),
                 IcmpTypesAndCodes = ProtectedStrings.NoneValue(),
@@ -138,6 +141,7 @@ public partial class FirewallBuilderViewModel : ObservableObject
             AppLogger.Error($"[Builder] Creating rule \"{name} {created.Count + 1}\" failed: {ex.Message}", ex);
         }
 
+        // Read just before writing, so journal lines the Control Rules window added meanwhile stay.
         var journal = new ActionJournalService();
         foreach (var rec in created)
         {
