@@ -12,4 +12,5 @@ public enum JournalActionType
     Disable,
     Delete,
     Restore,
+    Create,
 }
