@@ -100,6 +100,7 @@ public partial class App : Application
 
         var services = new ServiceCollection();
         services.AddSingleton<RulesDatabase>();
+        services.AddSingleton<ActionJournalService>();
         services.AddSingleton<FileHashService>();
         services.AddSingleton<VerifyFiles>();
         services.AddSingleton<DnsCacheService>();

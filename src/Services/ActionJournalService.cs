@@ -5,7 +5,7 @@ using FirewallToolkit.Models;
 namespace FirewallToolkit.Services;
 
 /// <summary>App-wide action log.</summary>
-internal sealed class ActionJournalService
+public sealed class ActionJournalService
 {
     private static readonly JsonSerializerOptions JsonOpts = new() { WriteIndented = true, PropertyNamingPolicy = JsonNamingPolicy.CamelCase };
     private readonly string _path;

@@ -92,7 +92,7 @@ public partial class ControlRulesViewModel
     private readonly RulesDatabase _db;
     private readonly FileHashService _hashes;
     private readonly VerifyFiles _verify;
-    private readonly ActionJournalService _journal = new();
+    private readonly ActionJournalService _journal;
     private readonly ControlRulesRiskRegistry _risk = new();
     private readonly CollectionViewSource _logViewSource = new();
     private DispatcherTimer? _historyRuleSearchDebounce, _ruleSearchDebounce, _portSearchDebounce, _ipSearchDebounce, _searchDebounce;
@@ -107,10 +107,11 @@ public partial class ControlRulesViewModel
     private HashSet<RuleDisplayItem> _visibleRules = [];
     private HashSet<RuleDisplayItem> _visibleHistoryRules = [];
 
-    public ControlRulesViewModel(RulesDatabase db, FileHashService hashes, VerifyFiles verify)
+    public ControlRulesViewModel(RulesDatabase db, ActionJournalService journal, FileHashService hashes, VerifyFiles verify)
     {
         _dispatcher = System.Windows.Application.Current.Dispatcher;
         _db = db;
+        _journal = journal;
         _hashes = hashes;
         _verify = verify;
 

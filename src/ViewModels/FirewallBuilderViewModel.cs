@@ -24,6 +24,7 @@ public partial class FirewallBuilderViewModel : ObservableObject
     }
 
     private readonly RulesDatabase _db;
+    private readonly ActionJournalService _journal;
 
     /// <summary>
     /// Countries whose zone file (e.g. de.zone, one CIDR block or range a line) is in CountriesDir.
@@ -48,9 +49,10 @@ public partial class FirewallBuilderViewModel : ObservableObject
     [ObservableProperty]
     private int _maxRangesPerRule = 1000;
 
-    public FirewallBuilderViewModel(RulesDatabase db)
+    public FirewallBuilderViewModel(RulesDatabase db, ActionJournalService journal)
     {
         _db = db;
+        _journal = journal;
         Countries = ListCountries(AppPaths.CountriesDir, CountryFilterText);
     }
 
@@ -141,12 +143,10 @@ public partial class FirewallBuilderViewModel : ObservableObject
             AppLogger.Error($"[Builder] Creating rule \"{name} {created.Count + 1}\" failed: {ex.Message}", ex);
         }
 
-        // Read just before writing, so journal lines the Control Rules window added meanwhile stay.
-        var journal = new ActionJournalService();
         foreach (var rec in created)
         {
             _db.Add(rec, JournalActionType.Create);
-            journal.Add(JournalActionType.Create, rec.RuleName, country?.Code);
+            _journal.Add(JournalActionType.Create, rec.RuleName, country?.Code);
         }
         AppLogger.Info($"[Builder] {created.Count} inbound block rule(s) created: {string.Join(", ", created.Select(r => r.RuleName))}");
     }

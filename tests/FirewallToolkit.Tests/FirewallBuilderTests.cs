@@ -17,7 +17,7 @@ public class FirewallBuilderTests
             File.WriteAllText(Path.Combine(AppPaths.CountriesDir, code + ".zone"), "192.0.2.0/24\n");
         File.WriteAllText(Path.Combine(AppPaths.CountriesDir, "readme.txt"), "");
 
-        var vm = new FirewallBuilderViewModel(new RulesDatabase());
+        var vm = new FirewallBuilderViewModel(new RulesDatabase(), new ActionJournalService());
         Assert.Equal(["DE", "FR", "HU"], vm.Countries.Select(c => c.Code).OrderBy(c => c));
 
         vm.CountryFilterText = "f";
