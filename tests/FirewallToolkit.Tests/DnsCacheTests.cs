@@ -14,10 +14,7 @@ public class DnsCacheTests
     internal static DnsCacheService StartWithHosts(string dir, string hosts, string waitIp)
     {
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(root.FullName, ".ci")))
-            root = root.Parent!;
-        Environment.SetEnvironmentVariable("PATH", Path.Combine(root.FullName, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+        TestDataDir.PutStubsOnPath();
         var hostsFile = Path.Combine(dir, "hosts");
         File.WriteAllText(hostsFile, hosts);
         Environment.SetEnvironmentVariable("FWTK_HOSTS_FILE", hostsFile);

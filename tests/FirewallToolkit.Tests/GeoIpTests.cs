@@ -1,5 +1,3 @@
-using System.IO;
-using FirewallToolkit.Common;
 using FirewallToolkit.Resources;
 using FirewallToolkit.Services;
 
@@ -12,8 +10,7 @@ public class GeoIpTests
     public async Task LookupGivesCountryCityOrganisationAndNotAvailableForPrivate()
     {
         using var dir = new TestDataDir();
-        File.Copy(Path.Combine(TestDataDir.SharedTestData, "GeoLite2-City-Test.mmdb"), AppPaths.GeoLiteCityPath);
-        File.Copy(Path.Combine(TestDataDir.SharedTestData, "GeoLite2-ASN-Test.mmdb"), AppPaths.GeoLiteAsnPath);
+        TestDataDir.CopyGeoLiteDatabases();
         // The DNS cache knows both addresses, so LookupAsync does no reverse DNS over the network.
         using var dns = DnsCacheTests.StartWithHosts(dir.Path, "81.2.69.160 london.fwtk.test\n1.128.0.1 telstra.fwtk.test\n", "1.128.0.1");
         using var geo = new GeoIpService();

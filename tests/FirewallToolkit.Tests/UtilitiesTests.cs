@@ -1,8 +1,6 @@
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using FirewallToolkit.Common;
 using FirewallToolkit.Services;
 
 namespace FirewallToolkit.Tests;
@@ -15,10 +13,7 @@ public class UtilitiesTests
     {
         using var dir = new TestDataDir();
         // stubs/netstat.exe stands in for the Windows program that gives the PIDs.
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(root.FullName, ".ci"))) root = root.Parent!;
-        var path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", Path.Combine(root.FullName, "stubs") + Path.PathSeparator + path);
+        var path = TestDataDir.PutStubsOnPath();
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         try
@@ -48,8 +43,7 @@ public class UtilitiesTests
     public void IpInfoGivesCountryCityAndOrganisation()
     {
         using var dir = new TestDataDir();
-        File.Copy(Path.Combine(TestDataDir.SharedTestData, "GeoLite2-City-Test.mmdb"), AppPaths.GeoLiteCityPath);
-        File.Copy(Path.Combine(TestDataDir.SharedTestData, "GeoLite2-ASN-Test.mmdb"), AppPaths.GeoLiteAsnPath);
+        TestDataDir.CopyGeoLiteDatabases();
         using var geo = new GeoIpService();
 
         var info = geo.LookupDetailed("89.160.20.112");
