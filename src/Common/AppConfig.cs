@@ -17,6 +17,7 @@ internal sealed class AppConfig
     /// <summary>
     /// Mirror of the GeoLite2 databases, countries.zip and the app's manifest.json; ends with '/'.
     /// </summary>
+    public string PublicIpUrl { get; set; } = "https://api.ipify.org";
     public string UpdateMirrorUrl { get; set; } = "https://geodata-mirror.example/data/maxmind/";
 
     /// <summary>

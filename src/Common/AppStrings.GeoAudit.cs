@@ -19,7 +19,7 @@ internal static partial class AppStrings
     public const string GeoAudit_IpField_TimeZone = "TimeZoneKeyName (IANA)";
     public const string GeoAudit_IpField_Asn = "ASN org DisplayName";
     public const string GeoAudit_IpField_Status = "Status";
-    public const string GeoAudit_IpLookupUrl = "https://api.ipify.org";
+    public static string GeoAudit_IpLookupUrl => FirewallToolkit.Common.AppConfig.Load().PublicIpUrl;
 
     public const string GeoAudit_LowercaseNone = "none";
     public const string GeoAudit_LowercaseNoPrefix = "no ";

@@ -1,9 +1,13 @@
 using System.Globalization;
+using System.Text;
 using System.Text.RegularExpressions;
+using FirewallToolkit.Common;
+using FirewallToolkit.Services;
 using FirewallToolkit.Services.GeoAudit;
 
 namespace FirewallToolkit.Tests;
 
+[Collection(TestDataDir.Name)]
 public class GeoAuditTests
 {
     [Fact]
@@ -14,6 +18,11 @@ public class GeoAuditTests
         var culture = CultureInfo.CurrentCulture;
         var rows = new List<GeoAuditRow>();
         var verdict = new List<string>();
+        using var dir = new TestDataDir();
+        TestDataDir.CopyGeoLiteDatabases();
+        using var server = new LoopbackServer(new() { ["ip"] = Encoding.ASCII.GetBytes("81.2.69.160") });
+        new AppConfig { PublicIpUrl = server.Url + "ip" }.Save();
+        using var geo = new GeoIpService();
         try
         {
             Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
@@ -22,8 +31,7 @@ public class GeoAuditTests
             CultureInfo.CurrentCulture.ClearCachedData();
             TimeZoneInfo.ClearCachedData();
 
-            // Without network the public IP fetch fails at once; with it, it is bounded by 5 s.
-            new GeoAuditEngine(rows.Add, (text, _) => verdict.Add(text), null!).Run();
+            new GeoAuditEngine(rows.Add, (text, _) => verdict.Add(text), geo).Run();
         }
         finally
         {
@@ -35,6 +43,7 @@ public class GeoAuditTests
         }
 
         Assert.Contains(rows, r => r.RowType == "Hit" && r.Region == "Germany");
+        Assert.Contains(rows, r => r.Value == "GB" && r.Region == "United Kingdom");
         Assert.Contains(verdict, l => Regex.IsMatch(l, @"^User region\s+DE\s"));
         Assert.Contains(verdict, l => Regex.IsMatch(l, @"^System region\s+DE\s"));
         Assert.Contains(verdict, l => Regex.IsMatch(l, @"^Time zone\s+DE \("));
