@@ -277,8 +277,14 @@ public partial class ControlRulesViewModel
         };
     }
 
+    /// <summary>
+    /// Also re-reads the history and the journal, which the Firewall Builder adds to as well.
+    /// </summary>
     public void ShowPreloadedSummary()
     {
+        LoadHistory();
+        JournalEntries.Clear();
+        foreach (var entry in _journal.Entries) JournalEntries.Add(entry);
         AddLogBlock([
             ("AccentText", $"{AllRules.Count} inbound rules: {AllRules.Count(r => r.RawAction == 1)} allow, "
                 + $"{AllRules.Count(r => r.RawAction != 1)} block, {AllRules.Count(r => !r.IsEnabled)} disabled"),
