@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Threading;
@@ -14,6 +13,7 @@ using FirewallToolkit.Common;
 using FirewallToolkit.Models;
 using FirewallToolkit.Resources;
 using FirewallToolkit.Services;
+using FirewallToolkit.Services.GeoAudit;
 
 namespace FirewallToolkit.ViewModels;
 
@@ -474,8 +474,7 @@ public partial class ControlRulesViewModel
             AddLogBlock([("CriticalText", Strings.Trial_ActionRefused)]);
             return false;
         }
-        using var identity = WindowsIdentity.GetCurrent();
-        if (!new WindowsPrincipal(identity).IsInRole(WindowsBuiltInRole.Administrator))
+        if (!GeoAuditEngine.IsAdmin())
         {
             AdminRequired?.Invoke();
             return false;

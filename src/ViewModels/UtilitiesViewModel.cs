@@ -5,10 +5,10 @@ using System.Collections.ObjectModel;
 using System.Diagnostics.Eventing.Reader;
 using System.Net;
 using System.Runtime.InteropServices;
-using System.Security.Principal;
 using System.Windows.Threading;
 using FirewallToolkit.Resources;
 using FirewallToolkit.Services;
+using FirewallToolkit.Services.GeoAudit;
 using Microsoft.Win32;
 
 namespace FirewallToolkit.ViewModels;
@@ -64,7 +64,7 @@ public partial class UtilitiesViewModel : ObservableObject
     {
         _lastChecks =
         [
-            Check(Strings.Status_Admin, IsAdmin, Strings.Status_Admin_Fix),
+            Check(Strings.Status_Admin, GeoAuditEngine.IsAdmin, Strings.Status_Admin_Fix),
             Check(Strings.Status_Firewall, IsFirewallOn, Strings.Status_Firewall_Fix),
             Check(Strings.Status_AuditLogon, () => IsAuditOn(AuditLogon), Strings.Status_AuditLogon_Fix),
             Check(Strings.Status_AuditFirewall, () => IsAuditOn(AuditFilteringPlatformConnection), Strings.Status_AuditFirewall_Fix),
@@ -80,9 +80,6 @@ public partial class UtilitiesViewModel : ObservableObject
         try { ok = test(); } catch { ok = false; }
         return (name, ok, ok ? Strings.Status_On : fix);
     }
-
-    private static bool IsAdmin()
-        => new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
 
     private static bool IsFirewallOn()
     {
