@@ -207,10 +207,10 @@ internal static class AuthMonitorService
     /// Returns the first Data element whose Name attribute matches exactly. Missing names give the
     /// placeholder, never null.
     /// </summary>
-    private static string GetNamedData(List<XElement> dataElements, string name)
+    internal static string GetNamedData(List<XElement> dataElements, string name)
         => dataElements.FirstOrDefault(e => e.Attribute(AppStrings.AuthMonitor.AttrName)?.Value == name)?.Value ?? AppStrings.Common.None;
 
-    private static int GetNamedDataInt(List<XElement> dataElements, string name)
+    internal static int GetNamedDataInt(List<XElement> dataElements, string name)
         => int.TryParse(GetNamedData(dataElements, name), out var value) ? value : 0;
 
     /// <summary>Converts a numeric logon type to a readable transport name.</summary>

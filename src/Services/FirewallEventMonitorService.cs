@@ -41,10 +41,10 @@ internal static class FirewallEventMonitorService
                         XNamespace ns = doc.Root?.GetDefaultNamespace() ?? XNamespace.None;
                         var dataNodes = doc.Descendants(ns + AppStrings.AuthMonitor.DataNode).ToList();
 
-                        ulong.TryParse(GetNamedData(dataNodes, "FilterRTID"), out var filterId);
+                        ulong.TryParse(AuthMonitorService.GetNamedData(dataNodes, "FilterRTID"), out var filterId);
                         var filter = resolver.Resolve(filterId);
                         // Source is the local end and Dest the remote end, whatever the direction.
-                        var remoteIp = GetNamedData(dataNodes, "DestAddress");
+                        var remoteIp = AuthMonitorService.GetNamedData(dataNodes, "DestAddress");
 
                         string country = "", city = "", isp = "", dns = "";
                         if (!GeoIpService.IsLocalIp(remoteIp))
@@ -58,13 +58,13 @@ internal static class FirewallEventMonitorService
                         }
 
                         var time = record.TimeCreated ?? DateTime.Now;
-                        var pid = GetNamedDataInt(dataNodes, "ProcessID");
-                        var app = GetNamedData(dataNodes, "Application");
-                        var direction = MapDirection(GetNamedData(dataNodes, "Direction"));
-                        var localIp = GetNamedData(dataNodes, "SourceAddress");
-                        var localPort = GetNamedDataInt(dataNodes, "SourcePort");
-                        var remotePort = GetNamedDataInt(dataNodes, "DestPort");
-                        var protocol = MapProtocol(GetNamedDataInt(dataNodes, "Protocol"));
+                        var pid = AuthMonitorService.GetNamedDataInt(dataNodes, "ProcessID");
+                        var app = AuthMonitorService.GetNamedData(dataNodes, "Application");
+                        var direction = MapDirection(AuthMonitorService.GetNamedData(dataNodes, "Direction"));
+                        var localIp = AuthMonitorService.GetNamedData(dataNodes, "SourceAddress");
+                        var localPort = AuthMonitorService.GetNamedDataInt(dataNodes, "SourcePort");
+                        var remotePort = AuthMonitorService.GetNamedDataInt(dataNodes, "DestPort");
+                        var protocol = MapProtocol(AuthMonitorService.GetNamedDataInt(dataNodes, "Protocol"));
 
                         if (record.Id == 5156)
                             onAllow(new FirewallAllowEvent(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
@@ -96,12 +96,6 @@ internal static class FirewallEventMonitorService
         }, ct);
         AppLogger.Info("[FirewallEvents] Stopped");
     }
-
-    private static string GetNamedData(List<XElement> dataElements, string name)
-        => dataElements.FirstOrDefault(e => e.Attribute(AppStrings.AuthMonitor.AttrName)?.Value == name)?.Value ?? "";
-
-    private static int GetNamedDataInt(List<XElement> dataElements, string name)
-        => int.TryParse(GetNamedData(dataElements, name), out var value) ? value : 0;
 
     /// <summary>The event data holds the direction as a message reference.</summary>
     private static string MapDirection(string direction) => direction switch
