@@ -1,7 +1,5 @@
 using System.Buffers.Text;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using FirewallToolkit.Common;
@@ -42,27 +40,8 @@ public class LicenseTests
     public async Task ActivateAgainstRefusingServerGivesNotFound()
     {
         using var dir = new TestDataDir();
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using var server = new HttpListener();
-        server.Prefixes.Add($"http://127.0.0.1:{port}/");
-        server.Start();
-        _ = Task.Run(async () =>
-        {
-            try
-            {
-                while (true)
-                {
-                    var ctx = await server.GetContextAsync();
-                    ctx.Response.StatusCode = 404;
-                    ctx.Response.Close();
-                }
-            }
-            catch (Exception) { } // server stopped
-        });
-        new AppConfig { LicenseServerUrl = $"http://127.0.0.1:{port}/license" }.Save();
+        using var server = new LoopbackServer(new());
+        new AppConfig { LicenseServerUrl = server.Url + "license" }.Save();
 
         Assert.Equal(LicenseService.ActivationStatus.NotFound, await LicenseService.ActivateAsync());
         Assert.True(TrialState.IsLimited);
