@@ -14,10 +14,10 @@ internal sealed class AppConfig
     public string? Language { get; set; }
     public string Theme { get; set; } = "Dark";
     public string LicenseServerUrl { get; set; } = "https://toolkit.firewall.cx/api/license";
+    public string PublicIpUrl { get; set; } = "https://api.ipify.org";
     /// <summary>
     /// Mirror of the GeoLite2 databases, countries.zip and the app's manifest.json; ends with '/'.
     /// </summary>
-    public string PublicIpUrl { get; set; } = "https://api.ipify.org";
     public string UpdateMirrorUrl { get; set; } = "https://geodata-mirror.example/data/maxmind/";
 
     /// <summary>

@@ -15,12 +15,14 @@ public sealed class LogEntry
 }
 
 /// <summary>
-/// Application log. Safe to call from any thread; OnLog is raised on the calling thread.
+/// Application log. Safe to call from any thread; OnLog is raised on the calling thread,
+/// but not again for an entry logged by an OnLog handler on that thread.
 /// </summary>
 public static class AppLogger
 {
     private static readonly object Sync = new();
     private static readonly HashSet<string> Seen = new();
+    [ThreadStatic] private static bool raising;
 
     public static bool IsDebugEnabled { get; set; }
     /// <summary>
@@ -61,6 +63,9 @@ public static class AppLogger
             ExportMessage = ex == null ? null : message + Environment.NewLine + ex,
         };
         System.Diagnostics.Debug.WriteLine($"[{entry.Time:HH:mm:ss}] {level} {message}");
-        OnLog?.Invoke(entry);
+        if (raising) return;
+        raising = true;
+        try { OnLog?.Invoke(entry); }
+        finally { raising = false; }
     }
 }

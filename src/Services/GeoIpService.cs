@@ -257,8 +257,6 @@ public sealed class GeoIpService : IDisposable
                             var tzStr = tzVal?.ToString() ?? Strings.Common_NotAvailable;
                             timeZone = tzStr;
                         }
-                        // Convert.ToInt32 throws on a non-numeric value, which abandons the rest
-                        // of this block, though fields already set are kept.
                         if (loc.TryGetValue("accuracy_radius", out var arVal)) accuracyRadius = Convert.ToInt32(arVal);
                     }
                 }

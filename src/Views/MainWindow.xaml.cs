@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Extensions.DependencyInjection;
 using FirewallToolkit.Common;
+using FirewallToolkit.Resources;
 using FirewallToolkit.Services;
 using FirewallToolkit.Services.Updates;
 using FirewallToolkit.ViewModels;
@@ -105,23 +106,31 @@ public partial class MainWindow : FluentWindow
 
     private async Task CheckUpdatesAsync()
     {
-        if (GeoUpdateService.IsLocalStale(GeoStaleDays))
+        _vm.ShowProgress(Strings.Update_Checking);
+        try
         {
-            var geo = await GeoUpdateService.CheckAsync();
-            if (geo.Status == GeoCheckStatus.UpdateAvailable)
+            if (GeoUpdateService.IsLocalStale(GeoStaleDays))
             {
-                _vm.PendingRemoteGeoDate = geo.RemoteDate;
-                _vm.IsGeoUpdateAvailable = true;
+                var geo = await GeoUpdateService.CheckAsync();
+                if (geo.Status == GeoCheckStatus.UpdateAvailable)
+                {
+                    _vm.PendingRemoteGeoDate = geo.RemoteDate;
+                    _vm.IsGeoUpdateAvailable = true;
+                }
+            }
+
+            var app = await ManifestService.GetRemoteAppInfoAsync();
+            var current = typeof(MainWindow).Assembly.GetName().Version;
+            if (app != null && Version.TryParse(app.Version, out var offered) && current != null && offered > current)
+            {
+                _vm.AvailableAppInfo = app;
+                _vm.AvailableAppVersion = app.Version;
+                _vm.IsAppUpdateAvailable = true;
             }
         }
-
-        var app = await ManifestService.GetRemoteAppInfoAsync();
-        var current = typeof(MainWindow).Assembly.GetName().Version;
-        if (app != null && Version.TryParse(app.Version, out var offered) && current != null && offered > current)
+        finally
         {
-            _vm.AvailableAppInfo = app;
-            _vm.AvailableAppVersion = app.Version;
-            _vm.IsAppUpdateAvailable = true;
+            _vm.HideProgress();
         }
     }
 
@@ -141,6 +150,8 @@ public partial class MainWindow : FluentWindow
                     _geoIp.Reload();
                     _vm.IsGeoUpdateAvailable = false;
                 }
+                else if (!_updateCts.IsCancellationRequested)
+                    AppLogger.Warn(Strings.Update_GeoFailed);
             }
 
             if (_vm.IsAppUpdateAvailable && _vm.AvailableAppInfo is { } app && !_updateCts.IsCancellationRequested)
@@ -155,6 +166,8 @@ public partial class MainWindow : FluentWindow
                 var progress = new Progress<AppUpdateProgress>(p => ShowProgress(p.Stage + " " + p.Detail, p.Percent, p.Bytes, p.TotalBytes, p.SpeedBps));
                 if (await AppUpdateService.RunUpdateAsync(app.Url, current, app.Version, progress, _updateCts.Token))
                     Application.Current.Shutdown();
+                else if (!_updateCts.IsCancellationRequested)
+                    AppLogger.Warn(Strings.Update_AppFailed);
             }
         }
         catch (Exception ex)
