@@ -6,6 +6,7 @@ using System.Windows;
 using Wpf.Ui.Appearance;
 using FirewallToolkit.Common;
 using FirewallToolkit.Services;
+using FirewallToolkit.Services.GeoAudit.Scanners;
 using FirewallToolkit.ViewModels;
 using FirewallToolkit.Views;
 using FirewallToolkit.Views.Pages;
@@ -68,6 +69,7 @@ public partial class App : Application
         // Both the current thread and the process defaults are set, so later threads share the
         // culture. This must happen before the first Strings lookup below, which resolves against
         // CurrentUICulture.
+        DotNetCultureScanner.StartCulture = CultureInfo.CurrentCulture;
         var culture = new CultureInfo(lang);
         Thread.CurrentThread.CurrentUICulture = culture;
         Thread.CurrentThread.CurrentCulture   = culture;

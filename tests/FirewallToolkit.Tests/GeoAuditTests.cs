@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using FirewallToolkit.Common;
 using FirewallToolkit.Services;
 using FirewallToolkit.Services.GeoAudit;
+using FirewallToolkit.Services.GeoAudit.Scanners;
 
 namespace FirewallToolkit.Tests;
 
@@ -28,6 +29,8 @@ public class GeoAuditTests
             Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
             Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            DotNetCultureScanner.StartCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en");
             CultureInfo.CurrentCulture.ClearCachedData();
             TimeZoneInfo.ClearCachedData();
 
@@ -38,10 +41,12 @@ public class GeoAuditTests
             Environment.SetEnvironmentVariable("LANG", lang);
             Environment.SetEnvironmentVariable("TZ", tz);
             CultureInfo.CurrentCulture = culture;
+            DotNetCultureScanner.StartCulture = culture;
             culture.ClearCachedData();
             TimeZoneInfo.ClearCachedData();
         }
 
+        Assert.Contains(rows, r => r.Value == "de-DE");
         Assert.Contains(rows, r => r.RowType == "Hit" && r.Region == "Germany");
         Assert.Contains(rows, r => r.Value == "GB" && r.Region == "United Kingdom");
         Assert.Contains(verdict, l => Regex.IsMatch(l, @"^User region\s+DE\s"));
@@ -53,6 +58,7 @@ public class GeoAuditTests
     [InlineData(".NET", "RegionInfo.CurrentRegion (country ISO)", "DE", "High", "DE")]
     [InlineData(".NET", "CultureInfo.CurrentCulture", "de-DE", "High", "DE")]
     [InlineData("Environment", "LANG (locale)", "de_DE.UTF-8", "Low", "DE")]
+    [InlineData("Win32 API", "GetUserGeoID (GeoID, nation)", "244", "High", "US")]
     [InlineData("Win32 API GetSystemDefaultLocaleName", "Default locale (machine)", "ru-RU", "Low", "RU")]
     [InlineData("Environment", "TZ (ActiveTimeZone)", "Europe/Berlin", "TIMEZONE", "DE")]
     [InlineData("Registry HKLM", @"TimeZoneInformation\TimeZoneKeyName", "W. Europe Standard Time", "TIMEZONE", null)]

@@ -98,15 +98,15 @@ namespace FirewallToolkit.Services.GeoAudit {
                 var result = _geoIpService.LookupDetailed(publicIp);
                 if (result == null) return;
 
-                if (!string.IsNullOrEmpty(result.Country))
+                if (!string.IsNullOrEmpty(result.Country) && result.Country != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_Country, result.Country, null);
                 if (!string.IsNullOrEmpty(result.CountryIso) && result.CountryIso != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_CountryIso, result.CountryIso, result.CountryIso);
-                if (!string.IsNullOrEmpty(result.City))
+                if (!string.IsNullOrEmpty(result.City) && result.City != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_City, result.City, null);
-                if (!string.IsNullOrEmpty(result.TimeZone))
+                if (!string.IsNullOrEmpty(result.TimeZone) && result.TimeZone != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_TimeZone, result.TimeZone, null);
-                if (!string.IsNullOrEmpty(result.AsnOrg))
+                if (!string.IsNullOrEmpty(result.AsnOrg) && result.AsnOrg != Strings.Common_NotAvailable)
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_Asn, result.AsnOrg, null);
             }
             catch (Exception ex) {

@@ -5,12 +5,17 @@ using System.Globalization;
 namespace FirewallToolkit.Services.GeoAudit.Scanners
 {
     /// <summary>
-    /// Reads the current culture and region, the installed UI culture and the local time zone as
+    /// Reads the user's culture and region, the installed UI culture and the local time zone as
     /// .NET sees them.
     /// </summary>
     public class DotNetCultureScanner : IGeoAuditScanner
     {
         private const string SRC = ".NET";
+
+        /// <summary>
+        /// The user's culture as the process started, kept by App before it sets the UI language.
+        /// </summary>
+        public static CultureInfo StartCulture { get; set; } = CultureInfo.CurrentCulture;
 
         public List<GeoAuditEntry> Scan()
         {
@@ -18,11 +23,11 @@ namespace FirewallToolkit.Services.GeoAudit.Scanners
             try
             {
                 // The invariant culture has no name and its region "IV" is no country.
-                var culture = CultureInfo.CurrentCulture.Name;
+                var culture = StartCulture.Name;
                 if (culture != "")
                 {
                     entries.Add(new GeoAuditEntry(SRC, "CultureInfo.CurrentCulture", culture));
-                    entries.Add(new GeoAuditEntry(SRC, "RegionInfo.CurrentRegion (country ISO)", RegionInfo.CurrentRegion.TwoLetterISORegionName));
+                    entries.Add(new GeoAuditEntry(SRC, "RegionInfo.CurrentRegion (country ISO)", new RegionInfo(culture).TwoLetterISORegionName));
                 }
             }
             catch { }

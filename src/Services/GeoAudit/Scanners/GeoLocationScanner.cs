@@ -23,7 +23,7 @@ namespace FirewallToolkit.Services.GeoAudit.Scanners
                 {
                     var value = Registry.GetValue($@"{root}\{ConsentKey}", "Value", null)?.ToString();
                     if (!string.IsNullOrEmpty(value))
-                        entries.Add(new GeoAuditEntry("Registry", $@"{hive}\{ConsentKey}\Value", value));
+                        entries.Add(new GeoAuditEntry("Registry", $@"{hive}\{ConsentKey}\Value", value == "Deny" ? "Denied" : value));
                 }
                 catch { }
             }
