@@ -51,6 +51,26 @@ internal static partial class AppStrings
         public const string ErrorUnauthorized = "[AuthMonitor] Access to the Security log was denied - run as administrator";
     }
 
+    public static class FirewallEvents
+    {
+        public const string FilterRuntimeId = "FilterRTID";
+        public const string ProcessId = "ProcessID";
+        public const string Application = "Application";
+        public const string Direction = "Direction";
+        public const string SourceAddress = "SourceAddress";
+        public const string SourcePort = "SourcePort";
+        public const string DestAddress = "DestAddress";
+        public const string DestPort = "DestPort";
+        public const string Protocol = "Protocol";
+
+        public const string ServiceStarting = "[FirewallEvents] Starting Security log monitor";
+        public const string ServiceActive = "[FirewallEvents] Watching Security log";
+        public const string ServiceStopped = "[FirewallEvents] Stopped";
+        public const string ErrorProcessingEvent = "[FirewallEvents] Failed to process event: ";
+        public const string ErrorStarting = "[FirewallEvents] Failed to start: ";
+        public const string ErrorUnauthorized = "[FirewallEvents] Access to the Security log was denied - run as administrator";
+    }
+
     public static class Common
     {
         public const string None = "";

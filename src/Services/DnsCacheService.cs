@@ -303,7 +303,8 @@ public sealed class DnsCacheService : IDisposable
                 // but not ": ".
                 string value = line[(lastColon + 2)..].Trim();
 
-                if (IPAddress.TryParse(value, out var ip))
+                // A bare number, such as a Record Type or TTL value, is no address.
+                if ((value.Contains(':') || value.Split('.').Length == 4) && IPAddress.TryParse(value, out var ip))
                 {
                     var ipStr = ip.ToString();
 

@@ -19,7 +19,7 @@ internal static class FirewallEventMonitorService
     public static async Task RunAsync(GeoIpService geoIp, Action<FirewallAllowEvent> onAllow,
         Action<FirewallBlockEvent_v2> onBlock, CancellationToken ct)
     {
-        AppLogger.Info("[FirewallEvents] Starting Security log monitor");
+        AppLogger.Info(AppStrings.FirewallEvents.ServiceStarting);
         await Task.Run(async () =>
         {
             try
@@ -41,10 +41,10 @@ internal static class FirewallEventMonitorService
                         XNamespace ns = doc.Root?.GetDefaultNamespace() ?? XNamespace.None;
                         var dataNodes = doc.Descendants(ns + AppStrings.AuthMonitor.DataNode).ToList();
 
-                        ulong.TryParse(AuthMonitorService.GetNamedData(dataNodes, "FilterRTID"), out var filterId);
+                        ulong.TryParse(AuthMonitorService.GetNamedData(dataNodes, AppStrings.FirewallEvents.FilterRuntimeId), out var filterId);
                         var filter = resolver.Resolve(filterId);
                         // Source is the local end and Dest the remote end, whatever the direction.
-                        var remoteIp = AuthMonitorService.GetNamedData(dataNodes, "DestAddress");
+                        var remoteIp = AuthMonitorService.GetNamedData(dataNodes, AppStrings.FirewallEvents.DestAddress);
 
                         string country = "", city = "", isp = "", dns = "";
                         if (!GeoIpService.IsLocalIp(remoteIp))
@@ -58,13 +58,13 @@ internal static class FirewallEventMonitorService
                         }
 
                         var time = record.TimeCreated ?? DateTime.Now;
-                        var pid = AuthMonitorService.GetNamedDataInt(dataNodes, "ProcessID");
-                        var app = AuthMonitorService.GetNamedData(dataNodes, "Application");
-                        var direction = MapDirection(AuthMonitorService.GetNamedData(dataNodes, "Direction"));
-                        var localIp = AuthMonitorService.GetNamedData(dataNodes, "SourceAddress");
-                        var localPort = AuthMonitorService.GetNamedDataInt(dataNodes, "SourcePort");
-                        var remotePort = AuthMonitorService.GetNamedDataInt(dataNodes, "DestPort");
-                        var protocol = MapProtocol(AuthMonitorService.GetNamedDataInt(dataNodes, "Protocol"));
+                        var pid = AuthMonitorService.GetNamedDataInt(dataNodes, AppStrings.FirewallEvents.ProcessId);
+                        var app = AuthMonitorService.GetNamedData(dataNodes, AppStrings.FirewallEvents.Application);
+                        var direction = MapDirection(AuthMonitorService.GetNamedData(dataNodes, AppStrings.FirewallEvents.Direction));
+                        var localIp = AuthMonitorService.GetNamedData(dataNodes, AppStrings.FirewallEvents.SourceAddress);
+                        var localPort = AuthMonitorService.GetNamedDataInt(dataNodes, AppStrings.FirewallEvents.SourcePort);
+                        var remotePort = AuthMonitorService.GetNamedDataInt(dataNodes, AppStrings.FirewallEvents.DestPort);
+                        var protocol = MapProtocol(AuthMonitorService.GetNamedDataInt(dataNodes, AppStrings.FirewallEvents.Protocol));
 
                         if (record.Id == 5156)
                             onAllow(new FirewallAllowEvent(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
@@ -76,25 +76,25 @@ internal static class FirewallEventMonitorService
                                 filter.Action, country, city, isp, dns));
                     }
                     catch (OperationCanceledException) { }
-                    catch (Exception ex) { AppLogger.Error("[FirewallEvents] Failed to process event: " + ex.Message, ex); }
+                    catch (Exception ex) { AppLogger.Error(AppStrings.FirewallEvents.ErrorProcessingEvent + ex.Message, ex); }
                 };
 
                 watcher.Enabled = true;
-                AppLogger.Info("[FirewallEvents] Watching Security log");
+                AppLogger.Info(AppStrings.FirewallEvents.ServiceActive);
                 try { await Task.Delay(-1, ct); }
                 catch (OperationCanceledException) { }
                 watcher.Enabled = false;
             }
             catch (UnauthorizedAccessException)
             {
-                AppLogger.Error("[FirewallEvents] Access to the Security log was denied - run as administrator");
+                AppLogger.Error(AppStrings.FirewallEvents.ErrorUnauthorized);
             }
             catch (Exception ex)
             {
-                AppLogger.Error("[FirewallEvents] Failed to start: " + ex.Message, ex);
+                AppLogger.Error(AppStrings.FirewallEvents.ErrorStarting + ex.Message, ex);
             }
         }, ct);
-        AppLogger.Info("[FirewallEvents] Stopped");
+        AppLogger.Info(AppStrings.FirewallEvents.ServiceStopped);
     }
 
     /// <summary>The event data holds the direction as a message reference.</summary>

@@ -159,13 +159,13 @@ internal static class RdpSessionService
     {
         if (!WtsApi.WTSQuerySessionInformation(WTS_CURRENT_SERVER, sessionId, infoClass, out nint ptr, out int bytes))
             return 0;
-        // Guards against a buffer too short for a 32-bit read. The pointer is not freed on this
-        // path.
-        if (ptr == nint.Zero || bytes < sizeof(int))
+        // Guards against a buffer too short for a 16-bit read. The pointer is not freed on this
+        // path. A USHORT class, such as WTSClientProtocolType, returns 2 bytes.
+        if (ptr == nint.Zero || bytes < sizeof(short))
             return 0;
         try
         {
-            return Marshal.ReadInt32(ptr);
+            return bytes < sizeof(int) ? Marshal.ReadInt16(ptr) : Marshal.ReadInt32(ptr);
         }
         finally
         {
@@ -204,9 +204,10 @@ internal static class RdpSessionService
         _ => string.Format(Strings.BuildToOs_Modern, build)
     };
 
-    // Reads the RemoteConnectionManager Operational log (Event 1149), newest first, and returns
-    // the most recent source IP per session id. The session id is taken from Props[1] and the
-    // address from Props[2]; at most 200 events are scanned.
+    // Reads the LocalSessionManager Operational log (logon 21, reconnection 25), newest first, and
+    // returns the most recent source IP per session id. Their data is user, session id, address, so
+    // the session id is taken from Props[1] and the address from Props[2]; at most 200 events are
+    // scanned.
     private static Dictionary<int, string> GetNetworkIpFromEventLog(IEnumerable<int> sessionIds)
     {
         var result = new Dictionary<int, string>();
@@ -217,9 +218,9 @@ internal static class RdpSessionService
         try
         {
             var query = new EventLogQuery(
-                "Microsoft-Windows-TerminalServices-RemoteConnectionManager/Operational",
+                "Microsoft-Windows-TerminalServices-LocalSessionManager/Operational",
                 PathType.LogName,
-                "*[System[EventID=1149]]");
+                "*[System[(EventID=21 or EventID=25)]]");
             // Reading newest first means the first hit per session is the latest one. This is why
             // later events for an id already in the result are skipped.
             query.ReverseDirection = true;

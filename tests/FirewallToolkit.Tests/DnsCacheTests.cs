@@ -34,5 +34,7 @@ public class DnsCacheTests
 
         Assert.Equal("www.fwtk.test", dns.TryResolve("192.0.2.10"));
         Assert.Equal("v6.fwtk.test", dns.TryResolve("2001:db8::5"));
+        foreach (var number in new[] { "0.0.0.1", "0.0.0.4", "0.0.0.16", "0.0.0.28", "0.0.2.88" })
+            Assert.Null(dns.TryResolve(number));
     }
 }
