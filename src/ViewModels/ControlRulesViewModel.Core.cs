@@ -46,14 +46,22 @@ public partial class ControlRulesViewModel
     [ObservableProperty] private bool _showCheckboxes;
     [ObservableProperty] private string _attentionText = string.Empty;
 
-    [ObservableProperty] private bool _historyDomain = true;
-    [ObservableProperty] private bool _historyIsPrivate = true;
-    [ObservableProperty] private bool _historyIsPublic = true;
-    [ObservableProperty] private bool _historyAllow = true;
-    [ObservableProperty] private bool _historyBlock = true;
-    [ObservableProperty] private bool _historyEnabled = true;
-    [ObservableProperty] private bool _historyDisabled = true;
-    [ObservableProperty] private bool _historyDouble;
+    [ObservableProperty]
+    public partial bool HistoryDomain { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryIsPrivate { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryIsPublic { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryAllow { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryBlock { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryEnabled { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryDisabled { get; set; } = true;
+    [ObservableProperty]
+    public partial bool HistoryDouble { get; set; }
 
     [ObservableProperty] private RuleDisplayItem? _selectedRule;
     [ObservableProperty] private AppDisplayItem? _selectedApp;
@@ -266,6 +274,7 @@ public partial class ControlRulesViewModel
             TooltipText = ControlRulesRiskRegistry.IsAny(Get("Description")) ? string.Empty : Get("Description"),
             IsEnabled = enabled,
             LocalAppPackageId = ControlRulesRiskRegistry.IsAny(package) ? null : package,
+            ServiceName = ControlRulesRiskRegistry.IsAny(Get("ServiceName")) ? null : Get("ServiceName"),
             RawProfiles = profiles,
             RawAction = action,
             RawProtocol = protocol,
@@ -408,8 +417,8 @@ public partial class ControlRulesViewModel
     }
 
     /// <summary>
-    /// The profile, action and protocol rules follow RawRulesDumper.DumpRaw, so a report shows the
-    /// rules the window shows.
+    /// The profile, action, protocol, Any app and Any IP rules follow RawRulesDumper.DumpRaw. A report
+    /// covers enabled rules only and has no Double, Any port or search filters.
     /// </summary>
     private static bool Passes(RuleDisplayItem r, Filters f, HashSet<RuleDisplayItem> doubles)
     {
@@ -419,7 +428,7 @@ public partial class ControlRulesViewModel
         if (!(r.RawAction == 1 ? f.Allow : f.Block)) return false;
         if (!(r.IsEnabled ? f.Enabled : f.Disabled)) return false;
         if (f.Double && !doubles.Contains(r)) return false;
-        if (f.AnyApp && r.ApplicationPath != "Any") return false;
+        if (f.AnyApp && (r.ApplicationPath != "Any" || r.ServiceName != null || r.LocalAppPackageId != null)) return false;
         if (f.AnyIp && r.RemoteAddress != "Any") return false;
         var anyPort = r.LocalPort == "Any";
         if (f.AnyTcp && f.AnyUdp) { if (r.RawProtocol != 256) return false; }

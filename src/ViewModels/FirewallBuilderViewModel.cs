@@ -32,7 +32,19 @@ public partial class FirewallBuilderViewModel : ObservableObject
     [ObservableProperty]
     private List<CountryItem> _countries = [];
 
-    [ObservableProperty]
+    /// <summary>
+    /// Setting it re-lists the countries even when the text is unchanged, so zone files unpacked
+    /// since the last listing appear.
+    /// </summary>
+    public string CountryFilterText
+    {
+        get => _countryFilterText;
+        set
+        {
+            SetProperty(ref _countryFilterText, value);
+            Countries = ListCountries(AppPaths.CountriesDir, value);
+        }
+    }
     private string _countryFilterText = string.Empty;
 
     [ObservableProperty]
@@ -55,8 +67,6 @@ public partial class FirewallBuilderViewModel : ObservableObject
         _journal = journal;
         Countries = ListCountries(AppPaths.CountriesDir, CountryFilterText);
     }
-
-    partial void OnCountryFilterTextChanged(string value) => Countries = ListCountries(AppPaths.CountriesDir, value);
 
     internal static List<CountryItem> ListCountries(string dir, string filter) =>
         !Directory.Exists(dir) ? [] : Directory.EnumerateFiles(dir, "*.zone")

@@ -30,6 +30,7 @@ public partial class RuleDisplayItem : ObservableObject {
 	[ObservableProperty] private int _sortIndex;
 	[ObservableProperty] private bool _isChecked;
 	public string? LocalAppPackageId { get; init; }
+	public string? ServiceName { get; init; }
 	public string? PFN { get; init; }
 	/// <summary>
 	/// The Raw values are stored apart from the display strings above, so setting one never updates

@@ -20,6 +20,10 @@ public class FirewallBuilderTests
         var vm = new FirewallBuilderViewModel(new RulesDatabase(), new ActionJournalService());
         Assert.Equal(["DE", "FR", "HU"], vm.Countries.Select(c => c.Code).OrderBy(c => c));
 
+        File.WriteAllText(Path.Combine(AppPaths.CountriesDir, "it.zone"), "192.0.2.0/24\n");
+        vm.CountryFilterText = "";
+        Assert.Equal(["DE", "FR", "HU", "IT"], vm.Countries.Select(c => c.Code).OrderBy(c => c));
+
         vm.CountryFilterText = "f";
         Assert.Equal("FR", Assert.Single(vm.Countries).Code);
     }
