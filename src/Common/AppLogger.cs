@@ -22,7 +22,7 @@ public static class AppLogger
 {
     private static readonly object Sync = new();
     private static readonly HashSet<string> Seen = new();
-    [ThreadStatic] private static bool raising;
+    [ThreadStatic] private static bool _raising;
 
     public static bool IsDebugEnabled { get; set; }
     /// <summary>
@@ -63,9 +63,9 @@ public static class AppLogger
             ExportMessage = ex == null ? null : message + Environment.NewLine + ex,
         };
         System.Diagnostics.Debug.WriteLine($"[{entry.Time:HH:mm:ss}] {level} {message}");
-        if (raising) return;
-        raising = true;
+        if (_raising) return;
+        _raising = true;
         try { OnLog?.Invoke(entry); }
-        finally { raising = false; }
+        finally { _raising = false; }
     }
 }
