@@ -248,13 +248,14 @@ public partial class ControlRulesViewModel
         var app = Get("ApplicationName");
         var appPath = ControlRulesRiskRegistry.IsAny(app) ? "Any" : Environment.ExpandEnvironmentVariables(app);
         var package = Get("LocalAppPackageId");
+        var service = ControlRulesRiskRegistry.IsAny(Get("ServiceName")) ? null : Get("ServiceName");
         var localPorts = Get("LocalPorts");
         var remote = Get("RemoteAddresses");
         var action = GetInt("Action");
         var protocol = GetInt("Protocol");
         var profiles = GetInt("Profiles");
         var enabled = bool.TryParse(Get("Enabled"), out var en) && en;
-        var anyProgram = appPath == "Any" && ControlRulesRiskRegistry.IsAny(Get("ServiceName")) && ControlRulesRiskRegistry.IsAny(package);
+        var anyProgram = appPath == "Any" && service == null && ControlRulesRiskRegistry.IsAny(package);
 
         return new RuleDisplayItem
         {
@@ -274,7 +275,7 @@ public partial class ControlRulesViewModel
             TooltipText = ControlRulesRiskRegistry.IsAny(Get("Description")) ? string.Empty : Get("Description"),
             IsEnabled = enabled,
             LocalAppPackageId = ControlRulesRiskRegistry.IsAny(package) ? null : package,
-            ServiceName = ControlRulesRiskRegistry.IsAny(Get("ServiceName")) ? null : Get("ServiceName"),
+            ServiceName = service,
             RawProfiles = profiles,
             RawAction = action,
             RawProtocol = protocol,

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics.CodeAnalysis;
 using System.Net.Http;
 using System.Security.Principal;
 using FirewallToolkit.Resources;
@@ -97,16 +98,17 @@ namespace FirewallToolkit.Services.GeoAudit {
 
                 var result = _geoIpService.LookupDetailed(publicIp);
                 if (result == null) return;
+                bool Known([NotNullWhen(true)] string? value) => !string.IsNullOrEmpty(value) && value != Strings.Common_NotAvailable;
 
-                if (!string.IsNullOrEmpty(result.Country) && result.Country != Strings.Common_NotAvailable)
+                if (Known(result.Country))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_Country, result.Country, null);
-                if (!string.IsNullOrEmpty(result.CountryIso) && result.CountryIso != Strings.Common_NotAvailable)
+                if (Known(result.CountryIso))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_CountryIso, result.CountryIso, result.CountryIso);
-                if (!string.IsNullOrEmpty(result.City) && result.City != Strings.Common_NotAvailable)
+                if (Known(result.City))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_City, result.City, null);
-                if (!string.IsNullOrEmpty(result.TimeZone) && result.TimeZone != Strings.Common_NotAvailable)
+                if (Known(result.TimeZone))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_TimeZone, result.TimeZone, null);
-                if (!string.IsNullOrEmpty(result.AsnOrg) && result.AsnOrg != Strings.Common_NotAvailable)
+                if (Known(result.AsnOrg))
                     AddIpEntry(AppStrings.GeoAudit_ScannerName_PublicIP, AppStrings.GeoAudit_IpField_Asn, result.AsnOrg, null);
             }
             catch (Exception ex) {
