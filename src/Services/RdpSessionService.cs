@@ -159,12 +159,14 @@ internal static class RdpSessionService
     {
         if (!WtsApi.WTSQuerySessionInformation(WTS_CURRENT_SERVER, sessionId, infoClass, out nint ptr, out int bytes))
             return 0;
-        // Guards against a buffer too short for a 16-bit read. The pointer is not freed on this
-        // path. A USHORT class, such as WTSClientProtocolType, returns 2 bytes.
-        if (ptr == nint.Zero || bytes < sizeof(short))
+        if (ptr == nint.Zero)
             return 0;
         try
         {
+            // Guards against a buffer too short for a 16-bit read. A USHORT class, such as
+            // WTSClientProtocolType, returns 2 bytes.
+            if (bytes < sizeof(short))
+                return 0;
             return bytes < sizeof(int) ? Marshal.ReadInt16(ptr) : Marshal.ReadInt32(ptr);
         }
         finally
@@ -175,14 +177,14 @@ internal static class RdpSessionService
 
     private static string GetProtocol(int sessionId)
     {
-        // 0 is the console session, 1 and 2 are mapped to the TCP and UDP labels, and any other
-        // code is shown with its number.
+        // 0 is the console session, 1 is ICA and 2 is RDP, and any other code is shown with its
+        // number.
         int protocol = QueryDword(sessionId, WTS_INFO_CLASS.WTSClientProtocolType);
         return protocol switch
         {
             0 => Strings.Value_Rdp_Console,
-            1 => Strings.Value_Rdp_Tcp,
-            2 => Strings.Value_Rdp_Udp,
+            1 => Strings.Value_Rdp_Ica,
+            2 => Strings.Value_Rdp_Rdp,
             _ => string.Format(Strings.Value_Rdp_Unknown, protocol)
         };
     }
@@ -428,8 +430,8 @@ internal static class RdpSessionService
     {
         public WTS_CONNECTSTATE State;
         public int SessionId;
-        public int IncomingBytes;
-        public int OutgoingBytes;
+        public uint IncomingBytes;
+        public uint OutgoingBytes;
         public int IncomingFrames;
         public int OutgoingFrames;
         public int IncomingCompressedBytes;
