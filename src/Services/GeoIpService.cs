@@ -71,9 +71,11 @@ public sealed class GeoIpService : IDisposable
 
         // Both new readers are opened before any field is changed, so if either file fails to
         // open, the exception leaves the current readers in place. If the ASN file fails, the
-        // already opened city reader is not disposed.
+        // already opened city reader is disposed.
         var newCityReader = new Reader(cityPath, FileAccessMode.Memory);
-        var newAsnReader = new Reader(asnPath, FileAccessMode.Memory);
+        Reader newAsnReader;
+        try { newAsnReader = new Reader(asnPath, FileAccessMode.Memory); }
+        catch { newCityReader.Dispose(); throw; }
 
         // Swap in the new readers before disposing the old ones
         var oldCity = _cityReader;
@@ -111,8 +113,8 @@ public sealed class GeoIpService : IDisposable
         if (string.IsNullOrWhiteSpace(ip) || !IsExternalIp(ip))
             return new GeoResult(Strings.Common_NotAvailable, Strings.Common_NotAvailable, Strings.Common_NotAvailable, Strings.Common_NotAvailable);
 
-        // Cached results include the host name, so a reverse lookup that timed out is cached as
-        // not-available and is never retried for that address until a reload clears the cache.
+        // Cached results include the host name; a reverse lookup that was cancelled or timed out
+        // is not cached, so the next lookup of that address tries again.
         if (_cache.TryGetValue(ip, out var cached))
         {
             AppLogger.Debug(Strings.GeoIp_CacheHit + ip);
@@ -178,14 +180,19 @@ public sealed class GeoIpService : IDisposable
                 var dnsSw = System.Diagnostics.Stopwatch.StartNew();
                 using var cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
                 // The timeout is linked to the caller's token, so either the 2000 ms limit or
-                // caller cancellation ends the reverse lookup, and both land in the catch below
-                // leaving the host name as not-available.
+                // caller cancellation ends the reverse lookup. Caller cancellation is passed on;
+                // a timeout returns the host name as not-available without caching it.
                 cts.CancelAfter(2000);
                 var entry = await Dns.GetHostEntryAsync(ip, cts.Token);
                 // A reverse lookup that returns only the address itself counts as no host name.
                 if (!string.IsNullOrEmpty(entry.HostName) && entry.HostName != ip)
                     hostname = entry.HostName;
                 AppLogger.Debug(Strings.GeoIp_CacheMiss + ip + " → " + hostname + Strings.GeoIp_Took + dnsSw.ElapsedMilliseconds + Strings.GeoIp_Ms);
+            }
+            catch (OperationCanceledException)
+            {
+                ct.ThrowIfCancellationRequested();
+                return new GeoResult(country, city, asn, hostname);
             }
             catch { }
         }
@@ -341,7 +348,7 @@ public sealed class GeoIpService : IDisposable
             if (parts.Length >= 2 && int.TryParse(parts[1], out var second) && second >= 16 && second <= 31)
                 return false;
         }
-        if (addr.StartsWith("169.254.") || addr.StartsWith("fd00:") || addr.StartsWith("fc00:"))
+        if (addr.StartsWith("169.254.") || addr.StartsWith("fd") || addr.StartsWith("fc"))
             return false;
         return true;
     }
@@ -364,7 +371,7 @@ public sealed class GeoIpService : IDisposable
             if (parts.Length >= 2 && int.TryParse(parts[1], out var second) && second >= 16 && second <= 31)
                 return true;
         }
-        if (addr.StartsWith("169.254.") || addr.StartsWith("fd00:") || addr.StartsWith("fc00:"))
+        if (addr.StartsWith("169.254.") || addr.StartsWith("fd") || addr.StartsWith("fc"))
             return true;
         return false;
     }

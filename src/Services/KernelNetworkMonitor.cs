@@ -256,8 +256,10 @@ internal sealed class KernelNetworkMonitor : IDisposable
             case 58: Interlocked.Increment(ref _udpV6); break;
         }
 
-        var pid = data.ProcessID;
-        // Events with no usable process ID are dropped before the filter is consulted.
+        // The payload's PID names the owning process; the header's ID is the context the kernel
+        // logged the event in. Events with no usable process ID are dropped before the filter is
+        // consulted.
+        var pid = ToInt(data.PayloadByName("PID") ?? data.ProcessID);
         if (pid <= 0) return;
 
         // PID filter: earliest possible reject — no allocations, no string

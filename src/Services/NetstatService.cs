@@ -1,5 +1,6 @@
 using System.Net.NetworkInformation;
 using System.Collections.Concurrent;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Net;
 using System.Runtime.InteropServices;
@@ -193,7 +194,8 @@ internal static class NetstatService
                             if (pid == 4) return ST.N57Constants.SystemProcess;
                             try
                             {
-                                return Process.GetProcessById(pid).ProcessName;
+                                using var proc = Process.GetProcessById(pid);
+                                return proc.ProcessName;
                             }
                             catch
                             {
@@ -305,7 +307,7 @@ internal static class NetstatService
                     onEntry(enriched);
 
                     // Track unresolved entries to check for live DNS updates later
-                    if (!dnsUpdatedFromEtw && !string.IsNullOrEmpty(entry.RemoteAddr) &&
+                    if (dnsCache != null && onDnsResolved != null && !dnsUpdatedFromEtw && !string.IsNullOrEmpty(entry.RemoteAddr) &&
                         entry.RemoteAddr != ST.N59Constants.Wildcard &&
                         entry.RemoteAddr != ST.N60Constants.IPv6Wildcard &&
                         !GeoIpService.IsLocalIp(entry.RemoteAddr))
@@ -380,9 +382,9 @@ internal static class NetstatService
         try
         {
             int result = GetExtendedTcpTable(tablePtr, ref bufferSize, false, AF_INET, TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0);
-            // The table can grow between the sizing call and this one; a non-zero result just
-            // skips this poll's rows.
-            if (result != 0) return list;
+            // The table can grow between the sizing call and this one; a non-zero result fails
+            // the poll, so the previous poll's keys are kept.
+            if (result != 0) throw new Win32Exception(result);
 
             int numEntries = Marshal.ReadInt32(tablePtr);
             // The table starts with a 4-byte row count; rows follow directly, each read at a fixed
@@ -450,7 +452,7 @@ internal static class NetstatService
         try
         {
             int result = GetExtendedUdpTable(tablePtr, ref bufferSize, false, AF_INET, UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0);
-            if (result != 0) return list;
+            if (result != 0) throw new Win32Exception(result);
 
             int numEntries = Marshal.ReadInt32(tablePtr);
             IntPtr rowPtr = tablePtr + 4;
@@ -509,7 +511,7 @@ internal static class NetstatService
         try
         {
             int result = GetExtendedTcpTable(tablePtr, ref bufferSize, false, AF_INET6, TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0);
-            if (result != 0) return list;
+            if (result != 0) throw new Win32Exception(result);
 
             int numEntries = Marshal.ReadInt32(tablePtr);
             IntPtr rowPtr = tablePtr + 4;
@@ -576,7 +578,7 @@ internal static class NetstatService
         try
         {
             int result = GetExtendedUdpTable(tablePtr, ref bufferSize, false, AF_INET6, UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0);
-            if (result != 0) return list;
+            if (result != 0) throw new Win32Exception(result);
 
             int numEntries = Marshal.ReadInt32(tablePtr);
             IntPtr rowPtr = tablePtr + 4;
@@ -642,7 +644,7 @@ internal static class NetstatService
 
         try
         {
-            var proc = Process.GetProcessById(pid);
+            using var proc = Process.GetProcessById(pid);
             var pName = proc.ProcessName;
             cache[pid] = pName;
             return pName;

@@ -141,7 +141,7 @@ internal static class PortListingService
         string name;
         // The process may have exited since netstat ran; the fallback name is cached too, so the
         // lookup is not retried this scan.
-        try { name = Process.GetProcessById(pid).ProcessName; }
+        try { using var proc = Process.GetProcessById(pid); name = proc.ProcessName; }
         catch { name = $"{AppConstants.Platform.UnknownPidPrefix}{pid}"; }
 
         nameCache[pid] = name;

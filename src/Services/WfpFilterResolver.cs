@@ -52,7 +52,7 @@ internal sealed class WfpFilterResolver : IDisposable
         [new Guid("7021d2b3-dfa4-406e-afeb-6afaf7e70efd")] = "ALE Flow Established (IPv6)",
         [new Guid("ba7c643b-7a29-4ef8-b293-41e05e28d861")] = "ALE Endpoint Closed (IPv4)",
         [new Guid("e8c4d4bc-06b1-4635-ae14-9250a77e6c66")] = "ALE Endpoint Closed (IPv6)",
-        [new Guid("0bcadefb-7287-45a3-8d9e-c9e695433e21")] = "Inbound MAC Frame (IPv6)",
+        [new Guid("0bcadefb-7287-45a3-8d9e-c9e695433e21")] = "Inbound MAC Frame (IPv4)",
         [new Guid("2e557556-157b-45c5-82a5-e340a78dd351")] = "Inbound MAC Frame (IPv6)",
         [new Guid("4aa226e9-9020-45fb-956a-c0249923b438")] = "Outbound MAC Frame (IPv4)",
         [new Guid("e9c1568f-f885-4ec8-8ee6-1549e56a8ab3")] = "Outbound MAC Frame (IPv6)",
@@ -224,10 +224,10 @@ internal sealed class WfpFilterResolver : IDisposable
 
     private void TrackUnknown(string type, string guid, string localizedName)
     {
-        // Empty names are never recorded. For a key that is already present, the first name is
-        // kept and later ones are dropped.
+        // Empty names are never recorded. An entry with the same type, GUID and name is recorded
+        // once; filter names have no GUID, so each distinct name is its own entry.
         if (string.IsNullOrEmpty(localizedName)) return;
-        var key = type + ":" + guid;
+        var key = type + ":" + guid + ":" + localizedName;
         _unknownEntries.TryAdd(key, new UnknownWfpEntry(type, guid, localizedName));
     }
 
@@ -445,9 +445,9 @@ internal sealed class WfpFilterResolver : IDisposable
     {
         0x1001 => "Block",
         0x1002 => "Permit",
-        0x5003 => "Callout Permit",
-        0x6004 => "Callout Terminating",
-        0x5005 => "Callout Inspection",
+        0x5003 => "Callout Terminating",
+        0x6004 => "Callout Inspection",
+        0x4005 => "Callout Unknown",
         _ => $"Action 0x{actionType:x}"
     };
 
