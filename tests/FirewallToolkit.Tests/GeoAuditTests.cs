@@ -66,6 +66,9 @@ public class GeoAuditTests
     [InlineData("Certificates (browser trust)", @"Cert:\LocalMachine\Root\0123456789ABCDEF\C (region)", "US", "BROWSER", "US")]
     [InlineData("Public IP GeoLocation/TimeZone", "CountryCode (ISO)", "NL", "GPS", "NL")]
     [InlineData("Public IP GeoLocation/TimeZone", "Country", "Netherlands", "GPS", "NL")]
+    [InlineData("Cellular", "SIM IMSI", "460001234567890", "High", "CN")]
+    [InlineData("Cellular", "Carrier profile", "mccmnc=26201", "High", "DE")]
+    [InlineData("Diagnostics", "Service endpoint", "SETTINGS host-api1:443", "Low", null)]
     public void RowsGetTheLevelAndCountryTheVerdictCounts(string source, string location, string value, string level, string? country)
     {
         Assert.Equal(level, CountryResolver.ClassifyLevel(source, location));

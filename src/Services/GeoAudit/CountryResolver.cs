@@ -32,10 +32,8 @@ namespace FirewallToolkit.Services.GeoAudit
             {
                 if (val.StartsWith("460") && val.Length >= 11)
                 {
-                    // Takes the two characters at offsets 9 and 10 and accepts them only if both
-                    // are letters, so an all-digit IMSI never returns here.
-                    string mcc = val.Substring(9, 2).ToUpperInvariant();
-                    if (IsAlpha(mcc)) return mcc;
+                    // An IMSI starts with its three-digit mobile country code.
+                    if (GeoData.MccToIso2.TryGetValue(int.Parse(val.Substring(0, 3)), out string imsiIso)) return imsiIso;
                 }
             }
 
@@ -121,12 +119,11 @@ namespace FirewallToolkit.Services.GeoAudit
 
             if (val.Contains("ENGINE") || val.Contains("SETTINGS"))
             {
-                var m = Regex.Match(val, @"-api(\d):", RegexOptions.IgnoreCase);
+                var m = Regex.Match(val, @"-api([a-z]{2}):", RegexOptions.IgnoreCase);
                 if (m.Success)
                 {
                     string code = m.Groups[1].Value.ToUpperInvariant();
-                    // The captured group is a single digit, so it can never equal "US" and is
-                    // returned as is.
+                    // The captured group is two letters; "US" is not taken as a country here.
                     if (code != "US") return code;
                 }
             }
@@ -175,13 +172,12 @@ namespace FirewallToolkit.Services.GeoAudit
             // WLAN
             if (val.Contains("mccmnc"))
             {
-                // The index points at the "mcc" inside "mccmnc", and the substring starts two
-                // characters later; a value ending right after it throws.
-                int mccIdx = val.IndexOf("mcc");
+                // The mobile country code is the first three digits after the "mccmnc" marker.
+                int mccIdx = val.IndexOf("mccmnc");
                 if (mccIdx >= 0)
                 {
-                    string mcc = val.Substring(mccIdx + 2, 2).Trim();
-                    if (mcc.Length == 2 && IsAlpha(mcc)) return mcc.ToUpperInvariant();
+                    var mcc = Regex.Match(val.Substring(mccIdx + 6), @"\d{3}");
+                    if (mcc.Success && GeoData.MccToIso2.TryGetValue(int.Parse(mcc.Value), out string wlanIso)) return wlanIso;
                 }
             }
 
