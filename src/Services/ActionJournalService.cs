@@ -53,7 +53,8 @@ public sealed class ActionJournalService
                 if (data != null) _entries.AddRange(data);
             }
         }
-        catch { }
+        // An unreadable journal is copied aside before the next save rewrites it.
+        catch { try { File.Copy(_path, _path + ".bak", true); } catch { } }
     }
 
     private void Save()

@@ -265,8 +265,11 @@ public partial class ControlRulesViewModel : ObservableObject, IDisposable
             foreach (var rule in relatedRules)
                 blocks.Add(("DefaultText", rule.RuleName ?? "(Any)"));
 
-            blocks.Add(("DefaultText", "(Any)"));
-            blocks.Add(("DefaultText", "->No rules selected<-"));
+            if (relatedRules.Count == 0)
+            {
+                blocks.Add(("DefaultText", "(Any)"));
+                blocks.Add(("DefaultText", "->No rules selected<-"));
+            }
 
             // The hash line is added only when the app has a FileHash.
             if (value.FileHash != null)

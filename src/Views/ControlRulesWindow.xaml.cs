@@ -74,16 +74,7 @@ namespace FirewallToolkit.Views
                 vm.ScrollLogToIndexRequested += OnScrollLogToIndex;
                 vm.AdminRequired += OnAdminRequired;
                 // Shows the moving border while the view model reports loading.
-                vm.PropertyChanged += (_, args) =>
-                {
-                    if (args.PropertyName == nameof(vm.IsLoading))
-                    {
-                        if (vm.IsLoading)
-                            StartRunningBorder();
-                        else
-                            StopRunningBorder();
-                    }
-                };
+                vm.PropertyChanged += OnViewModelPropertyChanged;
 
                 // Loading may already be in progress before this handler subscribes, so the
                 // current state is applied once here.
@@ -120,11 +111,29 @@ namespace FirewallToolkit.Views
             HistoryActionsDataGrid.PreviewMouseDown += HistoryDataGrid_PreviewMouseDown;
         }
 
+        private void OnViewModelPropertyChanged(object? sender, PropertyChangedEventArgs args)
+        {
+            if (sender is ControlRulesViewModel vm && args.PropertyName == nameof(vm.IsLoading))
+            {
+                if (vm.IsLoading)
+                    StartRunningBorder();
+                else
+                    StopRunningBorder();
+            }
+        }
+
         private void OnScrollLogToIndex(int index)
         {
             Dispatcher.BeginInvoke(
                 System.Windows.Threading.DispatcherPriority.Background,
-                () => FindScrollViewer(LogItemsControl)?.ScrollToTop());
+                () =>
+                {
+                    // The entry's position within the viewport plus the current offset puts it at
+                    // the top.
+                    if (FindScrollViewer(LogItemsControl) is { } sv &&
+                        LogItemsControl.ItemContainerGenerator.ContainerFromIndex(index) is FrameworkElement item)
+                        sv.ScrollToVerticalOffset(sv.VerticalOffset + item.TransformToAncestor(sv).Transform(new Point()).Y);
+                });
         }
 
         /// <summary>
@@ -834,6 +843,7 @@ namespace FirewallToolkit.Views
             // empties its local log.
             if (DataContext is ControlRulesViewModel vm)
             {
+                vm.PropertyChanged -= OnViewModelPropertyChanged;
                 vm.ScrollToTopRequested -= OnScrollToTopRequested;
                 vm.ScrollLogToIndexRequested -= OnScrollLogToIndex;
                 vm.AdminRequired -= OnAdminRequired;
