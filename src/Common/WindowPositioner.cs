@@ -109,7 +109,7 @@ public static class WindowPositioner
         var rightSlot2 = new Rect(mainRight + winW + Gap * 2, mainTop, winW, winH);
 
         var leftSlot3 = new Rect(mainLeft - (winW + Gap) * 3, mainTop, winW, winH);
-        var rightSlot3 = new Rect(mainRight + (winW + Gap) * 2, mainTop, winW, winH);
+        var rightSlot3 = new Rect(mainRight + (winW + Gap) * 2 + Gap, mainTop, winW, winH);
 
         if (side != WindowSide.Left)
             return new List<Rect> { rightSlot, leftSlot, rightSlot2, leftSlot2, rightSlot3, leftSlot3 };

@@ -31,9 +31,14 @@ public partial class LogWindow : FluentWindow
         LogItems.Loaded += (_, _) =>
         {
             if (LogItems.ItemsSource is INotifyCollectionChanged notify)
-                notify.CollectionChanged += (_, _) => ScrollToTop();
+            {
+                notify.CollectionChanged -= OnLogChanged;
+                notify.CollectionChanged += OnLogChanged;
+            }
         };
     }
+
+    private void OnLogChanged(object sender, NotifyCollectionChangedEventArgs e) => ScrollToTop();
 
     private void ScrollToTop()
     {
@@ -91,6 +96,8 @@ public partial class LogWindow : FluentWindow
 
     protected override void OnClosed(EventArgs e)
     {
+        if (LogItems.ItemsSource is INotifyCollectionChanged notify)
+            notify.CollectionChanged -= OnLogChanged;
         base.OnClosed(e);
         // Raised after the base close so listeners see a closed window.
         Reattached?.Invoke();
