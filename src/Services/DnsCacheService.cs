@@ -451,8 +451,11 @@ public sealed class DnsCacheService : IDisposable
                         // The parenthesised trailing segment is not an address and is skipped.
                         if (trimmed.StartsWith("(", StringComparison.OrdinalIgnoreCase)) // TTL
                             continue;
-                        // Strip :: prefix if present (e.g. "::216.58.223.200" → "216.58.223.200")
-                        if (trimmed.StartsWith("::", StringComparison.OrdinalIgnoreCase))
+                        // Strip the ::ffff: or :: prefix if present (e.g. "::ffff:216.58.223.200" or
+                        // "::216.58.223.200" → "216.58.223.200")
+                        if (trimmed.StartsWith("::ffff:", StringComparison.OrdinalIgnoreCase))
+                            trimmed = trimmed[7..];
+                        else if (trimmed.StartsWith("::", StringComparison.OrdinalIgnoreCase))
                             trimmed = trimmed[2..];
                         if (trimmed.Length == 0) continue;
                         if (IPAddress.TryParse(trimmed, out var ip))

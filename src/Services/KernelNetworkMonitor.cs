@@ -292,7 +292,8 @@ internal sealed class KernelNetworkMonitor : IDisposable
         if (!TryToIp(rawDest, out var remote)) return;
         if (!IsTrackable(remote)) return;
 
-        var remotePort = ToInt(rawPort);
+        // The port payload keeps the network byte order the kernel wrote it in.
+        var remotePort = (ushort)IPAddress.NetworkToHostOrder((short)ToInt(rawPort));
         var remoteStr = remote.ToString();
 
         // Cap _emittedKeys so a long-running session cannot grow it unbounded.
