@@ -64,7 +64,7 @@ internal static partial class RawRulesDumper
         // report, whichever variant wrote it.
         var outPath = Path.Combine(AppPaths.DataDir, "Firewall_Rules_Dump.txt");
 
-        var dump = new List<RuleDump>();
+        var allow = new List<RuleDump>();
         var block = new List<RuleDump>();
         foreach (var r in records)
         {
@@ -87,18 +87,18 @@ internal static partial class RawRulesDumper
                 EdgeTraversal: r.EdgeTraversal ?? string.Empty,
                 LocalAppPackageId: r.LocalAppPackageId,
                 PFN: r.PFN);
-            if (r.Action == "1") { dump.Add(rd); } else { block.Add(rd); }
+            if (r.Action == "1") { allow.Add(rd); } else { block.Add(rd); }
         }
 
         // Each group is sorted on its own, so the order holds only within a group, never across
         // both.
-        dump.Sort(CompareRules);
+        allow.Sort(CompareRules);
         block.Sort(CompareRules);
 
-        WriteReport(outPath, dump, block);
+        WriteReport(outPath, allow, block);
 
         // TotalRules always equals the sum of the two group counts.
-        return new DumpResult(ReportPath: outPath, TotalRules: dump.Count + block.Count, TotalAllow: dump.Count, TotalBlock: block.Count);
+        return new DumpResult(ReportPath: outPath, TotalRules: allow.Count + block.Count, TotalAllow: allow.Count, TotalBlock: block.Count);
     }
 
 
@@ -113,17 +113,17 @@ internal static partial class RawRulesDumper
             // This overwrites the same report path as the filter variant.
             var outPath = Path.Combine(AppPaths.DataDir, "Firewall_Rules_Dump.txt");
 
-            var dump = new List<RulesDatabase.RuleRecord>();
+            var allow = new List<RulesDatabase.RuleRecord>();
             var block = new List<RulesDatabase.RuleRecord>();
             foreach (var r in records)
             {
-                if (r.Action == "1") { dump.Add(r); } else { block.Add(r); }
+                if (r.Action == "1") { allow.Add(r); } else { block.Add(r); }
             }
 
             // The ordinal, case-insensitive comparison gives the same order on every machine
             // culture. List.Sort is unstable, so names that differ only by case can come out in
             // either order.
-            dump.Sort((a, b) => string.Compare(a.RuleName, b.RuleName, StringComparison.OrdinalIgnoreCase));
+            allow.Sort((a, b) => string.Compare(a.RuleName, b.RuleName, StringComparison.OrdinalIgnoreCase));
             block.Sort((a, b) => string.Compare(a.RuleName, b.RuleName, StringComparison.OrdinalIgnoreCase));
 
             // The false argument truncates any existing file. The UTF-8 byte order mark lets
@@ -132,15 +132,15 @@ internal static partial class RawRulesDumper
             sw.WriteLine("# FirewallRulesTray — Full Firewall Rules Dump");
             sw.WriteLine();
 
-            foreach (var r in dump) { WriteRuleBlockFull(sw, r); }
+            foreach (var r in allow) { WriteRuleBlockFull(sw, r); }
             // This header line separates the two groups; a reader finds the second group only by
             // this marker.
             sw.WriteLine("# ==========  BLOCK RULES  ==========");
             sw.WriteLine();
             foreach (var r in block) { WriteRuleBlockFull(sw, r); }
 
-            return new DumpResult(ReportPath: outPath, TotalRules: dump.Count + block.Count,
-                                  TotalAllow: dump.Count, TotalBlock: block.Count);
+            return new DumpResult(ReportPath: outPath, TotalRules: allow.Count + block.Count,
+                                  TotalAllow: allow.Count, TotalBlock: block.Count);
         }
 
         /// <summary>

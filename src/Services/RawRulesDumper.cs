@@ -41,11 +41,9 @@ internal static partial class RawRulesDumper
 
         // Every rule in the policy is counted in scanned, including disabled, outbound and
         // filtered-out ones, so the summary reports total rules examined rather than rules kept.
-        foreach (dynamic r in (IEnumerable)policy.Rules)
+        foreach (dynamic rule in (IEnumerable)policy.Rules)
         {
             scanned++;
-
-            dynamic rule = r;
 
 			if (TryGetBoolNullable(rule, "Enabled") is bool enabled && enabled)
 			{
@@ -89,15 +87,15 @@ internal static partial class RawRulesDumper
                                 continue;
                             }
 
-                            dynamic profNoBoxedVal = GetInt(rule, "Profiles");
+                            dynamic profilesValue = GetInt(rule, "Profiles");
                             // A rule whose Profiles value can't be read as an int is skipped
                             // rather than treated as matching.
-                            if (!(profNoBoxedVal is int profNoVal))
+                            if (!(profilesValue is int profiles))
                             {
                                 continue;
                             }
 
-                            if (!allowedProfiles.Contains(profNoVal))
+                            if (!allowedProfiles.Contains(profiles))
                             {
                                 continue;
                             }
