@@ -1,6 +1,7 @@
 #pragma warning disable 618, 168
 using System;
 using System.Linq;
+using NetFwTypeLib;
 
 namespace FirewallToolkit.Services;
 
@@ -28,9 +29,9 @@ internal static partial class RawRulesDumper
         int profVal; if (int.TryParse(rec.Profiles, out profVal)) r.Profiles = profVal;
         if (!string.IsNullOrEmpty(rec.Description) && rec.Description != ProtectedStrings.NoneValue()) r.Description = rec.Description;
         if (!string.IsNullOrEmpty(rec.Grouping) && rec.Grouping != ProtectedStrings.NoneValue()) r.Grouping = rec.Grouping;
-        // 6 is TCP. If the protocol did not parse, protVal is 0, so ports are skipped and a record
+        // If the protocol did not parse, protVal is 0, so ports are skipped and a record
         // without a protocol still produces a rule.
-        if (protVal == 6 || protVal == ProtocolUdp)
+        if (protVal == (int)NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_TCP || protVal == ProtocolUdp)
         {
             if (!string.IsNullOrEmpty(rec.LocalPorts) && rec.LocalPorts != ProtectedStrings.AnyValue()) r.LocalPorts = rec.LocalPorts;
             if (!string.IsNullOrEmpty(rec.RemotePorts) && rec.RemotePorts != ProtectedStrings.AnyValue()) r.RemotePorts = rec.RemotePorts;

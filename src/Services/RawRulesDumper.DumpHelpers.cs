@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;
-using FORM = System.Windows.Forms;
+using NetFwTypeLib;
 
 namespace FirewallToolkit.Services
 {
@@ -65,7 +65,7 @@ namespace FirewallToolkit.Services
                 Enabled: TryGetBoolOrIntText(rule, "Enabled"),
                 Action: TryGetBoolOrIntText(rule, "Action"),
                 Profiles: TryGetBoolOrIntText(rule, "Profiles"),
-                Protocol: GetInt(rule, "Protocol") switch { 6 => "TCP", ProtocolUdp => "UDP", ProtocolAny => "Any", var p => p?.ToString() ?? ProtectedStrings.NoneValue() },
+                Protocol: GetInt(rule, "Protocol") switch { (int)NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_TCP => "TCP", ProtocolUdp => "UDP", ProtocolAny => "Any", var p => p?.ToString() ?? ProtectedStrings.NoneValue() },
                 ApplicationName: TryGetString(rule, "ApplicationName") ?? ProtectedStrings.AnyValue(),
                 ServiceName: TryGetString(rule, "ServiceName"),
                 RemoteAddresses: GetString(rule, "RemoteAddresses"),
