@@ -7,7 +7,7 @@ namespace FirewallToolkit.Services;
 
 internal static class ReportPostProcessor
 {
-    public static (string Label, string Value) DecodeProperty(string funcName, string rawValue)
+    public static (string Label, string Value) DecodeProperty(string key, string rawValue)
     {
         // Reloads the dictionary whenever the UI language changes, since the file path depends on
         // it. The cache is shared static state with no locking.
@@ -19,8 +19,8 @@ internal static class ReportPostProcessor
         }
 
         // Unknown keys and values pass through unchanged.
-        string label = _cached.TryGetLabel(funcName, out string? l) ? l : funcName;
-        string value = _cached.TryDecodeValue(funcName, rawValue, out string? v) ? v : rawValue;
+        string label = _cached.TryGetLabel(key, out string? l) ? l : key;
+        string value = _cached.TryDecodeValue(key, rawValue, out string? v) ? v : rawValue;
         return (label, value);
     }
 
@@ -131,9 +131,9 @@ internal static class ReportPostProcessor
                 if (parts.Length >= 3)
                 {
                     string key = parts[0].Trim();
-                    string raw1 = parts[1].Trim();
-                    string human = parts[2].Trim();
-                    if (key.Length == 0 || raw1.Length == 0 || human.Length == 0)
+                    string rawValue = parts[1].Trim();
+                    string readable = parts[2].Trim();
+                    if (key.Length == 0 || rawValue.Length == 0 || readable.Length == 0)
                         continue;
 
                     if (!values.TryGetValue(key, out var map))
@@ -141,21 +141,21 @@ internal static class ReportPostProcessor
                         map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                         values[key] = map;
                     }
-                    map[raw1] = human;
+                    map[rawValue] = readable;
                 }
             }
 
             return new ReportDictionary(labels, values);
         }
 
-        public bool TryGetLabel(string funcName, out string? label) => _labels.TryGetValue(funcName, out label);
-        public bool TryDecodeValue(string funcName, string rawValue, out string? decoded)
+        public bool TryGetLabel(string key, out string? label) => _labels.TryGetValue(key, out label);
+        public bool TryDecodeValue(string key, string rawValue, out string? decoded)
         {
             decoded = string.Empty;
             // An empty raw value never decodes, so blank values stay as they are.
             if (string.IsNullOrEmpty(rawValue))
                 return false;
-            return _values.TryGetValue(funcName, out var map) && map.TryGetValue(rawValue, out decoded);
+            return _values.TryGetValue(key, out var map) && map.TryGetValue(rawValue, out decoded);
         }
     }
 }
