@@ -477,8 +477,8 @@ namespace FirewallToolkit.Views
                 Width = 700,
                 Height = Height
             };
-            // Reattached clears the reference, so the next click creates a new journal window.
-            _journalWindow.Reattached += OnJournalClosed;
+            // JournalClosed clears the reference, so the next click creates a new journal window.
+            _journalWindow.JournalClosed += OnJournalClosed;
             Common.WindowPositioner.PositionAndShow(_journalWindow, this, Common.WindowSide.Left);
         }
 
@@ -590,7 +590,7 @@ namespace FirewallToolkit.Views
         private void OnJournalClosed()
         {
             if (_journalWindow == null) return;
-            _journalWindow.Reattached -= OnJournalClosed;
+            _journalWindow.JournalClosed -= OnJournalClosed;
             _journalWindow = null;
         }
 
@@ -860,7 +860,7 @@ namespace FirewallToolkit.Views
             }
             if (_journalWindow != null)
             {
-                _journalWindow.Reattached -= OnJournalClosed;
+                _journalWindow.JournalClosed -= OnJournalClosed;
                 _journalWindow.Close();
                 _journalWindow = null;
             }

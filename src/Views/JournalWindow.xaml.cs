@@ -10,7 +10,7 @@ public partial class JournalWindow : Wpf.Ui.Controls.FluentWindow
     /// <summary>
     /// Raised when the window has closed.
     /// </summary>
-    public event Action? Reattached;
+    public event Action? JournalClosed;
 
     public JournalWindow()
     {
@@ -20,6 +20,6 @@ public partial class JournalWindow : Wpf.Ui.Controls.FluentWindow
     protected override void OnClosed(EventArgs e)
     {
         base.OnClosed(e);
-        Reattached?.Invoke();
+        JournalClosed?.Invoke();
     }
 }
