@@ -256,11 +256,7 @@ public partial class ControlRulesViewModel : ObservableObject, IDisposable
             var blocks = new List<(string ColorName, string Line)>();
             blocks.Add(("DefaultText", "\u2192 " + value.FullPath));
 
-            var subtitleBlock = new List<(string, string)>
-            {
-                ("DefaultText", $"  {relatedRules.Count} rule(s) — {relatedRules.Count(r => r.Action == "Allow")} allow, {relatedRules.Count(r => r.Action == "Block")} block"),
-            };
-            blocks.Add((subtitleBlock[0].Item1, subtitleBlock[0].Item2));
+            blocks.Add(("DefaultText", $"  {relatedRules.Count} rule(s) — {relatedRules.Count(r => r.Action == "Allow")} allow, {relatedRules.Count(r => r.Action == "Block")} block"));
 
             foreach (var rule in relatedRules)
                 blocks.Add(("DefaultText", rule.RuleName ?? "(Any)"));
