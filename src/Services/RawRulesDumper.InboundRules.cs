@@ -16,11 +16,11 @@ internal static partial class RawRulesDumper
         // The firewall policy object is created by ProgID and used through dynamic, so each
         // property read below is bound at run time. If the ProgID does not resolve or the instance
         // cannot be created, the call throws instead of returning an empty list.
-        dynamic policyClass = Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2", true) ?? throw new InvalidOperationException(Strings.Com_FwPolicyNotFound)) ?? throw new InvalidOperationException(Strings.Com_FwPolicyCreateFailed);
+        dynamic policy = Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2", true) ?? throw new InvalidOperationException(Strings.Com_FwPolicyNotFound)) ?? throw new InvalidOperationException(Strings.Com_FwPolicyCreateFailed);
 
         // The policy's rule set covers both directions and disabled rules, so the checks below
         // filter it.
-        foreach (dynamic rule in policyClass.Rules)
+        foreach (dynamic rule in policy.Rules)
         {
             // if we are not avoiding disabled rules, or the rule is not disabled
             if (!includeDisabled && TryGetBoolNullable(rule, "Enabled") is not true)
