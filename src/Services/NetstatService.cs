@@ -101,8 +101,8 @@ internal static class NetstatService
         var map = new Dictionary<string, string>
         {
             [ST.N59Constants.Wildcard] = ST._Iface_Illuminate,
-            [ST.N166Constants.IPv6Loopback] = ST._Iface_Null,
-            [ST.N167Constants.Wildcard] = ST._Iface_Illuminate,
+            [AppStrings.Common.IPv6Loopback] = ST._Iface_Null,
+            [ST.N60Constants.IPv6Wildcard] = ST._Iface_Illuminate,
             [ST.N168Constants.IPv6WildcardBracketed] = ST._Iface_Null
         };
 
@@ -199,7 +199,7 @@ internal static class NetstatService
                             }
                             catch
                             {
-                                return ST._Echo_Nexus + pid;
+                                return AppConstants.Platform.UnknownPidPrefix + pid;
                             }
                         });
                         
@@ -216,8 +216,8 @@ internal static class NetstatService
                         // them.
                         onEntry(new NetstatEntry(
                             Proto: protoStr,
-                            LocalAddr: ST.N43Constants.Empty,
-                            InterfaceName: ST.N43Constants.Empty,
+                            LocalAddr: string.Empty,
+                            InterfaceName: string.Empty,
                             LocalPort: 0,
                             RemoteAddr: evt.RemoteIp,
                             RemotePort: evt.RemotePort,
@@ -651,8 +651,8 @@ internal static class NetstatService
         }
         catch
         {
-            cache[pid] = ST._Echo_Nexus + pid;
-            return ST._Echo_Nexus + pid;
+            cache[pid] = AppConstants.Platform.UnknownPidPrefix + pid;
+            return AppConstants.Platform.UnknownPidPrefix + pid;
         }
     }
 
@@ -660,11 +660,11 @@ internal static class NetstatService
     {
         // Pids 0 and 4 have no image file to query, so they get an empty path without opening a
         // handle.
-        if (pid <= 4) return ST.N43Constants.Empty;
+        if (pid <= 4) return string.Empty;
 
         if (cache.TryGetValue(pid, out var path)) return path;
 
-        string res = ST.N43Constants.Empty;
+        string res = string.Empty;
         // Limited query access is the least needed to read an image name and works on more
         // processes than full query access; a failed open leaves the path empty.
         var hProc = OpenProcess(PROCESS_QUERY_LIMITED_INFORMATION, false, pid);

@@ -12,7 +12,6 @@ internal static class ST
     public const string _Echo_Lumen = "[Netstat] ETW event handling failed: ";
     public const string _Quasar_Flux = "[Netstat] Poll failed: ";
     public const string _Prism_Surge = "[Netstat] Monitoring stopped";
-    public const string _Echo_Nexus = "PID ";
 
     public static class N14Constants { public const string Status = "ETW"; }
     public static class N15Constants { public const string Tclose = "CLOSED"; }
@@ -27,7 +26,6 @@ internal static class ST
     public static class N24Constants { public const string Close = "CLOSING"; }
     public static class N25Constants { public const string Syn = "SYN_RECEIVED"; }
     public static class N26Constants { public const string Deleted = "DELETE_TCB"; }
-    public static class N43Constants { public const string Empty = ""; }
     public static class N57Constants { public const string SystemProcess = "System"; }
     public static class N58Constants { public const string SystemIdle = "System Idle Process"; }
     public static class N59Constants { public const string Wildcard = "0.0.0.0"; }
@@ -36,7 +34,5 @@ internal static class ST
     public static class N65Constants { public const string Udp = "UDP"; }
     public static class N68Constants { public const string Tcpv6 = "TCPv6"; }
     public static class N69Constants { public const string Udpv6 = "UDPv6"; }
-    public static class N166Constants { public const string IPv6Loopback = "::1"; }
-    public static class N167Constants { public const string Wildcard = "::"; }
     public static class N168Constants { public const string IPv6WildcardBracketed = "[::]"; }
 }
