@@ -100,10 +100,10 @@ internal static class NetstatService
     {
         var map = new Dictionary<string, string>
         {
-            [ST.N59Constants.Wildcard] = ST._Iface_Illuminate,
-            [AppStrings.Common.IPv6Loopback] = ST._Iface_Null,
-            [ST.N60Constants.IPv6Wildcard] = ST._Iface_Illuminate,
-            [ST.N168Constants.IPv6WildcardBracketed] = ST._Iface_Null
+            [NetstatStrings.Ipv4Any] = NetstatStrings.AllInterfaces,
+            [AppStrings.Common.IPv6Loopback] = NetstatStrings.LoopbackInterface,
+            [NetstatStrings.Ipv6Any] = NetstatStrings.AllInterfaces,
+            [NetstatStrings.Ipv6AnyBracketed] = NetstatStrings.LoopbackInterface
         };
 
         try
@@ -137,7 +137,7 @@ internal static class NetstatService
     /// </summary>
     public static async Task RunAsync(GeoIpService geoIp, DnsCacheService? dnsCache, int intervalMs, Action<NetstatEntry> onEntry, Action<string, string>? onDnsResolved, CancellationToken ct)
     {
-        AppLogger.Info(ST._Iris_Enlight_1);
+        AppLogger.Info(NetstatStrings.LogMonitoringStarted);
 
         var nicMap = BuildInterfaceMap();
         var previousKeys = new HashSet<string>();
@@ -190,8 +190,8 @@ internal static class NetstatService
 
                         var procName = etwNameCache.GetOrAdd(evt.Pid, pid =>
                         {
-                            if (pid == 0) return ST.N58Constants.SystemIdle;
-                            if (pid == 4) return ST.N57Constants.SystemProcess;
+                            if (pid == 0) return NetstatStrings.IdleProcessName;
+                            if (pid == 4) return NetstatStrings.SystemProcessName;
                             try
                             {
                                 using var proc = Process.GetProcessById(pid);
@@ -207,9 +207,9 @@ internal static class NetstatService
                         var procPath = GetProcessPath(evt.Pid, new Dictionary<int, string>());
                         
                         var isV6 = evt.Family == NetFamily.IPv6;
-                        var protoStr = evt.Protocol == ST.N64Constants.Tcp
-                            ? (isV6 ? ST.N68Constants.Tcpv6 : ST.N64Constants.Tcp)
-                            : (isV6 ? ST.N69Constants.Udpv6 : ST.N65Constants.Udp);
+                        var protoStr = evt.Protocol == NetstatStrings.ProtocolTcp
+                            ? (isV6 ? NetstatStrings.ProtocolTcpV6 : NetstatStrings.ProtocolTcp)
+                            : (isV6 ? NetstatStrings.ProtocolUdpV6 : NetstatStrings.ProtocolUdp);
 
                         // Event entries carry no local address, local port or adapter, so they
                         // never share a key with polled rows and are not deduplicated against
@@ -221,7 +221,7 @@ internal static class NetstatService
                             LocalPort: 0,
                             RemoteAddr: evt.RemoteIp,
                             RemotePort: evt.RemotePort,
-                            State: ST.N14Constants.Status,
+                            State: NetstatStrings.StateEtw,
                             Pid: evt.Pid,
                             ProcessName: procName,
                             Country: country,
@@ -233,15 +233,15 @@ internal static class NetstatService
                     }
                     catch (Exception ex)
                     {
-                        AppLogger.Debug(ST._Echo_Lumen + ex.Message);
+                        AppLogger.Debug(NetstatStrings.LogEtwEventFailed + ex.Message);
                     }
                 }, ct);
             });
-            AppLogger.Info(ST._Loom_Crystal);
+            AppLogger.Info(NetstatStrings.LogEtwFeedStarted);
         }
         catch (Exception ex)
         {
-            AppLogger.Warn($"{ST._Vivid_Image_1}{ex.Message}{ST._Cascade_Vertex}");
+            AppLogger.Warn($"{NetstatStrings.LogEtwFeedUnavailable}{ex.Message}{NetstatStrings.LogContinuingWithPolling}");
             etwMonitor?.Dispose();
             etwMonitor = null;
         }
@@ -278,8 +278,8 @@ internal static class NetstatService
                     // Geo lookup is skipped for wildcard and local remote addresses, which have no
                     // meaningful location.
                     if (!string.IsNullOrEmpty(entry.RemoteAddr) &&
-                        entry.RemoteAddr != ST.N59Constants.Wildcard &&
-                        entry.RemoteAddr != ST.N60Constants.IPv6Wildcard &&
+                        entry.RemoteAddr != NetstatStrings.Ipv4Any &&
+                        entry.RemoteAddr != NetstatStrings.Ipv6Any &&
                         !GeoIpService.IsLocalIp(entry.RemoteAddr))
                     {
                         try
@@ -308,8 +308,8 @@ internal static class NetstatService
 
                     // Track unresolved entries to check for live DNS updates later
                     if (dnsCache != null && onDnsResolved != null && !dnsUpdatedFromEtw && !string.IsNullOrEmpty(entry.RemoteAddr) &&
-                        entry.RemoteAddr != ST.N59Constants.Wildcard &&
-                        entry.RemoteAddr != ST.N60Constants.IPv6Wildcard &&
+                        entry.RemoteAddr != NetstatStrings.Ipv4Any &&
+                        entry.RemoteAddr != NetstatStrings.Ipv6Any &&
                         !GeoIpService.IsLocalIp(entry.RemoteAddr))
                     {
                         // Only flows still lacking a host name from the live cache are tracked.
@@ -353,7 +353,7 @@ internal static class NetstatService
             }
             catch (Exception ex)
             {
-                AppLogger.Debug($"{ST._Quasar_Flux}{ex.Message}");
+                AppLogger.Debug($"{NetstatStrings.LogPollFailed}{ex.Message}");
             }
 
             try
@@ -365,7 +365,7 @@ internal static class NetstatService
         }
 
         etwMonitor?.Dispose();
-        AppLogger.Info(ST._Prism_Surge);
+        AppLogger.Info(NetstatStrings.LogMonitoringStopped);
     }
 
     private static List<NetstatEntry> GetTcpConnections(Dictionary<string, string> ifaceMap)
@@ -415,7 +415,7 @@ internal static class NetstatService
                 var procPath = GetProcessPath(row.dwOwningPid, pathCache);
 
                 list.Add(new NetstatEntry(
-                    Proto: ST.N64Constants.Tcp,
+                    Proto: NetstatStrings.ProtocolTcp,
                     LocalAddr: localIp,
                     InterfaceName: ifaceName,
                     LocalPort: localPort,
@@ -474,11 +474,11 @@ internal static class NetstatService
                 var procPath = GetProcessPath(row.dwOwningPid, pathCache);
 
                 list.Add(new NetstatEntry(
-                    Proto: ST.N65Constants.Udp,
+                    Proto: NetstatStrings.ProtocolUdp,
                     LocalAddr: localIp,
                     InterfaceName: ifaceName,
                     LocalPort: localPort,
-                    RemoteAddr: ST.N60Constants.IPv6Wildcard,
+                    RemoteAddr: NetstatStrings.Ipv6Any,
                     RemotePort: 0,
                     State: string.Empty,
                     Pid: row.dwOwningPid,
@@ -541,7 +541,7 @@ internal static class NetstatService
                 var procPath = GetProcessPath(row.dwOwningPid, pathCache);
 
                 list.Add(new NetstatEntry(
-                    Proto: ST.N68Constants.Tcpv6,
+                    Proto: NetstatStrings.ProtocolTcpV6,
                     LocalAddr: localIp,
                     InterfaceName: ifaceName,
                     LocalPort: localPort,
@@ -600,11 +600,11 @@ internal static class NetstatService
                 var procPath = GetProcessPath(row.dwOwningPid, pathCache);
 
                 list.Add(new NetstatEntry(
-                    Proto: ST.N69Constants.Udpv6,
+                    Proto: NetstatStrings.ProtocolUdpV6,
                     LocalAddr: localIp,
                     InterfaceName: ifaceName,
                     LocalPort: localPort,
-                    RemoteAddr: ST.N60Constants.IPv6Wildcard,
+                    RemoteAddr: NetstatStrings.Ipv6Any,
                     RemotePort: 0,
                     State: string.Empty,
                     Pid: row.dwOwningPid,
@@ -635,8 +635,8 @@ internal static class NetstatService
 
     private static string GetProcessName(int pid, Dictionary<int, string> cache)
     {
-        if (pid == 0) return ST.N58Constants.SystemIdle;
-        if (pid == 4) return ST.N57Constants.SystemProcess;
+        if (pid == 0) return NetstatStrings.IdleProcessName;
+        if (pid == 4) return NetstatStrings.SystemProcessName;
 
         // Failed lookups are cached with a pid-based name, so a process that has exited is queried
         // once per table.
@@ -697,18 +697,18 @@ internal static class NetstatService
         // number.
         return state switch
         {
-            1 => ST.N15Constants.Tclose,
-            2 => ST.N16Constants.Listen,
-            3 => ST.N17Constants.Syn,
-            4 => ST.N25Constants.Syn,
-            5 => ST.N18Constants.Established,
-            6 => ST.N20Constants.Fin,
-            7 => ST.N21Constants.Close,
-            8 => ST.N22Constants.Cwait,
-            9 => ST.N24Constants.Close,
-            10 => ST.N23Constants.Last,
-            11 => ST.N19Constants.Timewait,
-            12 => ST.N26Constants.Deleted,
+            1 => NetstatStrings.StateClosed,
+            2 => NetstatStrings.StateListening,
+            3 => NetstatStrings.StateSynSent,
+            4 => NetstatStrings.StateSynReceived,
+            5 => NetstatStrings.StateEstablished,
+            6 => NetstatStrings.StateFinWait1,
+            7 => NetstatStrings.StateFinWait2,
+            8 => NetstatStrings.StateCloseWait,
+            9 => NetstatStrings.StateClosing,
+            10 => NetstatStrings.StateLastAck,
+            11 => NetstatStrings.StateTimeWait,
+            12 => NetstatStrings.StateDeleteTcb,
             _ => state.ToString()
         };
     }
