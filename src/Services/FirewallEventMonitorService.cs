@@ -17,7 +17,7 @@ internal static class FirewallEventMonitorService
         "</Query></QueryList>";
 
     public static async Task RunAsync(GeoIpService geoIp, Action<FirewallAllowEvent> onAllow,
-        Action<FirewallBlockEvent_v2> onBlock, CancellationToken ct)
+        Action<FirewallBlockEvent> onBlock, CancellationToken ct)
     {
         AppLogger.Info(AppStrings.FirewallEvents.ServiceStarting);
         await Task.Run(async () =>
@@ -71,7 +71,7 @@ internal static class FirewallEventMonitorService
                                 protocol, filterId, filter.FilterName, filter.ProviderName, filter.LayerName, filter.SubLayerName,
                                 filter.Action, country, city, isp, dns));
                         else
-                            onBlock(new FirewallBlockEvent_v2(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
+                            onBlock(new FirewallBlockEvent(time, pid, app, direction, localIp, localPort, remoteIp, remotePort,
                                 protocol, filterId, filter.FilterName, filter.ProviderName, filter.LayerName, filter.SubLayerName,
                                 filter.Action, country, city, isp, dns));
                     }

@@ -32,7 +32,7 @@ public partial class UtilitiesViewModel : ObservableObject
     private readonly ObservableCollection<ListeningPort> _ports = [];
     private readonly ObservableCollection<AuthEvent> _logons = [];
     private readonly ObservableCollection<FirewallAllowEvent> _allowedEvents = [];
-    private readonly ObservableCollection<FirewallBlockEvent_v2> _blockedEvents = [];
+    private readonly ObservableCollection<FirewallBlockEvent> _blockedEvents = [];
 
     public IEnumerable Connections => _connections;
     public IEnumerable Ports => _ports;

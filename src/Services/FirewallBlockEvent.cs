@@ -3,7 +3,7 @@ namespace FirewallToolkit.Services;
 /// <summary>
 /// A firewall event with its process, addressing, filter and location details.
 /// </summary>
-internal sealed record FirewallBlockEvent_v2
+internal sealed record FirewallBlockEvent
 {
     #region Constructor
     /// <summary>
@@ -11,7 +11,7 @@ internal sealed record FirewallBlockEvent_v2
     /// callers pass nineteen arguments and a swap between neighbouring same-typed strings such as
     /// FilterName and ProviderName still compiles.
     /// </summary>
-    public FirewallBlockEvent_v2(
+    public FirewallBlockEvent(
         DateTime Time,
         int Pid,
         string Application,
