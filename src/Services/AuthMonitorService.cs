@@ -55,7 +55,7 @@ internal static class AuthMonitorService
                         string account   = AppStrings.Common.None;
                         string domain    = AppStrings.Common.None;
                         string ip        = AppStrings.Common.None;
-                        string logonTyp  = AppStrings.Common.None;
+                        string authPackage = AppStrings.Common.None;
                         string workstn   = AppStrings.Common.None;
                         string status    = AppStrings.Common.None;
                         string logonType = AppStrings.Common.None;
@@ -67,7 +67,7 @@ internal static class AuthMonitorService
                                 domain   = GetNamedData(dataNodes, AppStrings.AuthMonitor.AccountDomain);
                                 ip       = GetNamedData(dataNodes, AppStrings.AuthMonitor.IpAddress);
                                 workstn  = GetNamedData(dataNodes, AppStrings.AuthMonitor.WorkstationName);
-                                logonTyp = GetNamedData(dataNodes, AppStrings.AuthMonitor.AuthenticationPackageName);
+                                authPackage = GetNamedData(dataNodes, AppStrings.AuthMonitor.AuthenticationPackageName);
                                 // LogonType is numeric in the event data, so it is parsed before
                                 // mapping.
                                 var type = GetNamedDataInt(dataNodes, AppStrings.AuthMonitor.LogonType);
@@ -80,7 +80,7 @@ internal static class AuthMonitorService
                                 domain   = GetNamedData(dataNodes, AppStrings.AuthMonitor.AccountDomain);
                                 ip       = GetNamedData(dataNodes, AppStrings.AuthMonitor.IpAddress);
                                 workstn  = GetNamedData(dataNodes, AppStrings.AuthMonitor.WorkstationName);
-                                logonTyp = GetNamedData(dataNodes, AppStrings.AuthMonitor.AuthenticationPackageName);
+                                authPackage = GetNamedData(dataNodes, AppStrings.AuthMonitor.AuthenticationPackageName);
                                 var t    = GetNamedDataInt(dataNodes, AppStrings.AuthMonitor.LogonType);
                                 logonType = MapLogonType(t);
                                 status   = AppStrings.AuthMonitor.StatusSuccess;
@@ -104,15 +104,14 @@ internal static class AuthMonitorService
                                 // Kerberos events have no logon type or authentication package
                                 // field, so both take the ticket placeholder.
                                 logonType = AppStrings.Common.TgtPlaceholder;
-                                logonTyp  = AppStrings.Common.TgtPlaceholder;
+                                authPackage = AppStrings.Common.TgtPlaceholder;
                                 var code4768 = GetNamedData(dataNodes, AppStrings.AuthMonitor.StatusCode);
                                 // An empty or "0x0" code counts as success before any mapping.
                                 // 4771 below has no such shortcut, so an empty code there maps to
                                 // Unknown.
-                                var tktStatus = string.IsNullOrEmpty(code4768) || code4768.Trim().ToLowerInvariant() == "0x0"
+                                status = string.IsNullOrEmpty(code4768) || code4768.Trim().ToLowerInvariant() == "0x0"
                                     ? AppStrings.AuthMonitor.StatusSuccess
                                     : MapKerberosStatus(code4768);
-                                status = tktStatus;
                                 break;
                             case 4769: // Kerberos ST
                                 account    = GetNamedData(dataNodes, AppStrings.AuthMonitor.AccountName);
@@ -120,19 +119,18 @@ internal static class AuthMonitorService
                                 ip         = GetNamedData(dataNodes, AppStrings.AuthMonitor.IpAddress);
                                 workstn    = GetNamedData(dataNodes, AppStrings.AuthMonitor.ServiceName);
                                 logonType  = AppStrings.Common.TgtPlaceholder;
-                                logonTyp   = AppStrings.Common.TgtPlaceholder;
+                                authPackage = AppStrings.Common.TgtPlaceholder;
                                 var code4769 = GetNamedData(dataNodes, AppStrings.AuthMonitor.StatusCode);
                                 // Same rule as 4768, but success is reported as Granted.
-                                var stStatus = string.IsNullOrEmpty(code4769) || code4769.Trim().ToLowerInvariant() == "0x0"
+                                status = string.IsNullOrEmpty(code4769) || code4769.Trim().ToLowerInvariant() == "0x0"
                                     ? AppStrings.AuthMonitor.StatusGranted
                                     : MapKerberosStatus(code4769);
-                                status = stStatus;
                                 break;
                             case 4771: // Kerberos pre-auth fail
                                 account    = GetNamedData(dataNodes, AppStrings.AuthMonitor.AccountName);
                                 ip         = GetNamedData(dataNodes, AppStrings.AuthMonitor.IpAddress);
                                 logonType  = AppStrings.Common.TgtPlaceholder;
-                                logonTyp   = AppStrings.Common.TgtPlaceholder;
+                                authPackage = AppStrings.Common.TgtPlaceholder;
                                 var code4771 = GetNamedData(dataNodes, AppStrings.AuthMonitor.StatusCode);
                                 status       = MapKerberosStatus(code4771);
                                 break;
@@ -154,7 +152,7 @@ internal static class AuthMonitorService
                         AppLogger.Debug(
                             $"[AuthMonitor] EventID={eventId} Status={status} LogonType={logonType} IP={ip} Account={account}");
 
-                        string cc = AppStrings.Common.None, ci = AppStrings.Common.None,
+                        string country = AppStrings.Common.None, city = AppStrings.Common.None,
                                isp = AppStrings.Common.None, dns = AppStrings.Common.None;
                         // A failed lookup of any kind, including cancellation, is swallowed. The
                         // event is still reported, with placeholder location fields.
@@ -163,8 +161,8 @@ internal static class AuthMonitorService
                             try
                             {
                                 var geo = await geoIp.LookupAsync(ip, ct);
-                                cc = geo.Country;
-                                ci = geo.City;
+                                country = geo.Country;
+                                city = geo.City;
                                 isp = geo.Isp;
                                 dns = geo.Dns;
                             }
@@ -173,7 +171,7 @@ internal static class AuthMonitorService
 
                         // Falls back to local time when the record has no creation time.
                         onEntry(new AuthEvent(record.TimeCreated ?? DateTime.Now,
-                            ip, cc, ci, isp, status, logonType, account, domain, workstn, logonTyp, dns));
+                            ip, country, city, isp, status, logonType, account, domain, workstn, authPackage, dns));
                     }
                     catch (OperationCanceledException) { }
                     catch (Exception ex) { AppLogger.Error(AppStrings.AuthMonitor.ErrorProcessingEvent + ex.Message, ex); }
