@@ -104,7 +104,7 @@ public sealed class DnsCacheService : IDisposable
         if (string.IsNullOrEmpty(ip) || string.IsNullOrEmpty(domainName))
             return;
 
-        var isForward = DnsCacheService.IsForwardName(domainName);
+        var isForward = IsForwardName(domainName);
         var newEntry = new DnsCacheEntry(domainName, isForward, DateTime.UtcNow);
 
         // The update delegate may run more than once under contention, so it only builds new
@@ -211,9 +211,9 @@ public sealed class DnsCacheService : IDisposable
             try
             {
                 var countBefore = _cache.Count;
-                var output2 = RunIpconfigDisplayDns();
-                if (!string.IsNullOrEmpty(output2))
-                    ParseIpconfigOutput(output2);
+                var output = RunIpconfigDisplayDns();
+                if (!string.IsNullOrEmpty(output))
+                    ParseIpconfigOutput(output);
                 var countAfter = _cache.Count;
                 // Rate is adaptive: growth in this pass keeps 1s polling, and no growth drops to
                 // 5s. Entries written by the ETW handler during the pass also count as growth.
@@ -274,7 +274,7 @@ public sealed class DnsCacheService : IDisposable
     {
         var lines = output.Split('\n');
         string? currentDomain = null;
-        string? currentIp = null;
+        string? currentPtrDomain = null;
         int entriesFound = 0;
 
         for (int i = 0; i < lines.Length; i++)
@@ -291,7 +291,7 @@ public sealed class DnsCacheService : IDisposable
                     currentDomain = NormalizeDnsName(line[(sep + 2)..].Trim());
                 // Reset per block so a name value from the previous record is not bound to this
                 // record's addresses.
-                currentIp = null;
+                currentPtrDomain = null;
                 continue;
             }
 
@@ -316,16 +316,16 @@ public sealed class DnsCacheService : IDisposable
                     }
 
                     // Cache PTR binding: ip ← PTR domain
-                    if (!string.IsNullOrEmpty(currentIp) && !ShouldSkipName(currentIp) && IsForwardName(currentIp)
-                        && !string.Equals(currentIp, currentDomain, StringComparison.OrdinalIgnoreCase))
+                    if (!string.IsNullOrEmpty(currentPtrDomain) && !ShouldSkipName(currentPtrDomain) && IsForwardName(currentPtrDomain)
+                        && !string.Equals(currentPtrDomain, currentDomain, StringComparison.OrdinalIgnoreCase))
                     {
-                        CacheWrite(ipStr, currentIp);
+                        CacheWrite(ipStr, currentPtrDomain);
                         entriesFound++;
                     }
                 }
                 else if (value.Contains('.') && !value.Contains(' '))
                 {
-                    currentIp = NormalizeDnsName(value);
+                    currentPtrDomain = NormalizeDnsName(value);
                 }
             }
         }
