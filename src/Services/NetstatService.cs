@@ -254,12 +254,12 @@ internal static class NetstatService
             {
                 // All four tables are read each poll; a flow counts as new only when its key,
                 // which includes pid and both endpoints, was absent from the previous poll.
-                var tcpEntries = GetTcpConnections(nicMap);
-                tcpEntries.AddRange(GetUdpEndpoints(nicMap));
-                tcpEntries.AddRange(GetTcp6Connections(nicMap));
-                tcpEntries.AddRange(GetUdp6Endpoints(nicMap));
+                var entries = GetTcpConnections(nicMap);
+                entries.AddRange(GetUdpEndpoints(nicMap));
+                entries.AddRange(GetTcp6Connections(nicMap));
+                entries.AddRange(GetUdp6Endpoints(nicMap));
 
-                foreach (var entry in tcpEntries)
+                foreach (var entry in entries)
                 {
                     // A flow that disappears for one poll and returns is reported again as new.
                     var key = $"{entry.Proto}|{entry.LocalAddr}|{entry.LocalPort}|{entry.RemoteAddr}|{entry.RemotePort}|{entry.Pid}";
@@ -273,7 +273,7 @@ internal static class NetstatService
                     string city = string.Empty;
                     string isp = string.Empty;
                     string dns = string.Empty;
-                    bool dnsUpdatedFromEtw = false;
+                    bool dnsFromCache = false;
 
                     // Geo lookup is skipped for wildcard and local remote addresses, which have no
                     // meaningful location.
@@ -290,12 +290,12 @@ internal static class NetstatService
                             isp = geoRes.Isp;
                             dns = geoRes.Dns;
 
-                            // SNI / Live DNS resolution
+                            // Host name from the live DNS cache
                             var resolved = dnsCache?.TryResolve(entry.RemoteAddr);
                             if (!string.IsNullOrEmpty(resolved))
                             {
                                 dns = resolved;
-                                dnsUpdatedFromEtw = true;
+                                dnsFromCache = true;
                             }
                         }
                         catch {}
@@ -307,7 +307,7 @@ internal static class NetstatService
                     onEntry(enriched);
 
                     // Track unresolved entries to check for live DNS updates later
-                    if (dnsCache != null && onDnsResolved != null && !dnsUpdatedFromEtw && !string.IsNullOrEmpty(entry.RemoteAddr) &&
+                    if (dnsCache != null && onDnsResolved != null && !dnsFromCache && !string.IsNullOrEmpty(entry.RemoteAddr) &&
                         entry.RemoteAddr != NetstatStrings.Ipv4Any &&
                         entry.RemoteAddr != NetstatStrings.Ipv6Any &&
                         !GeoIpService.IsLocalIp(entry.RemoteAddr))
