@@ -89,8 +89,8 @@ public sealed class GeoIpService : IDisposable
 
         AppLogger.Info(string.Format(
             Strings.GeoIp_DbLoaded,
-            newCityReader!.Metadata.BuildDate.ToString("yyyy-MM-dd"),
-            newAsnReader!.Metadata.BuildDate.ToString("yyyy-MM-dd")));
+            newCityReader.Metadata.BuildDate.ToString("yyyy-MM-dd"),
+            newAsnReader.Metadata.BuildDate.ToString("yyyy-MM-dd")));
 
         // Defer disposal of old readers so in-flight lookups
         // don't access disposed readers.
@@ -125,7 +125,7 @@ public sealed class GeoIpService : IDisposable
 
         var country = Strings.Common_NotAvailable;
         var city = Strings.Common_NotAvailable;
-        var asn = Strings.Common_NotAvailable;
+        var asnOrg = Strings.Common_NotAvailable;
         var hostname = Strings.Common_NotAvailable;
 
         // MMDB lookups
@@ -155,7 +155,7 @@ public sealed class GeoIpService : IDisposable
                 if (asnData != null)
                 {
                     if (asnData.TryGetValue("autonomous_system_organization", out var orgVal))
-                        asn = orgVal?.ToString() ?? Strings.Common_NotAvailable;
+                        asnOrg = orgVal?.ToString() ?? Strings.Common_NotAvailable;
                 }
             }
         }
@@ -192,17 +192,17 @@ public sealed class GeoIpService : IDisposable
             catch (OperationCanceledException)
             {
                 ct.ThrowIfCancellationRequested();
-                return new GeoResult(country, city, asn, hostname);
+                return new GeoResult(country, city, asnOrg, hostname);
             }
             catch { }
         }
 
-        var result = new GeoResult(country, city, asn, hostname);
+        var result = new GeoResult(country, city, asnOrg, hostname);
         // TryAdd keeps the first result when two concurrent lookups of the same address both miss
         // the cache; both callers still get their own result object.
         _cache.TryAdd(ip, result);
 
-        AppLogger.Debug(Strings.GeoIp_MmdbQuery + ip + " → " + country + " | " + city + " | " + asn + Strings.GeoIp_Mmdb + mmdbMs + Strings.GeoIp_Ms + Strings.GeoIp_Total + sw.ElapsedMilliseconds + Strings.GeoIp_Ms);
+        AppLogger.Debug(Strings.GeoIp_MmdbQuery + ip + " → " + country + " | " + city + " | " + asnOrg + Strings.GeoIp_Mmdb + mmdbMs + Strings.GeoIp_Ms + Strings.GeoIp_Total + sw.ElapsedMilliseconds + Strings.GeoIp_Ms);
 
         return result;
     }
@@ -241,8 +241,7 @@ public sealed class GeoIpService : IDisposable
                             region = ExtractNameFromDict(sub0); // names.en
                             if (sub0.TryGetValue("iso_code", out var sc))
                             {
-                                var scStr = sc?.ToString() ?? Strings.Common_NotAvailable;
-                                regionCode = scStr;
+                                regionCode = sc?.ToString() ?? Strings.Common_NotAvailable;
                             }
                         }
                     }
@@ -261,8 +260,7 @@ public sealed class GeoIpService : IDisposable
                         if (loc.TryGetValue("longitude", out var lonVal)) longitude = Convert.ToDouble(lonVal);
                         if (loc.TryGetValue("time_zone", out var tzVal))
                         {
-                            var tzStr = tzVal?.ToString() ?? Strings.Common_NotAvailable;
-                            timeZone = tzStr;
+                            timeZone = tzVal?.ToString() ?? Strings.Common_NotAvailable;
                         }
                         if (loc.TryGetValue("accuracy_radius", out var arVal)) accuracyRadius = Convert.ToInt32(arVal);
                     }
