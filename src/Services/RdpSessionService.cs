@@ -9,8 +9,8 @@ namespace FirewallToolkit.Services;
 // Enumerates the current RDP Server sessions by combining two sources:
 //   - WTSEnumerateSessions / WTSQuerySessionInformation: live sessions with state, user,
 //     source IP, resolution, protocol, build and last/disconnect input times.
-//   - Microsoft-Windows-TerminalServices-RemoteConnectionManager Operational log: source
-//     network IP per session (Event 1149).
+//   - Microsoft-Windows-TerminalServices-LocalSessionManager Operational log: source
+//     network IP per session (Events 21 and 25).
 internal static class RdpSessionService
 {
     private static readonly nint WTS_CURRENT_SERVER = nint.Zero;
@@ -337,9 +337,9 @@ internal static class RdpSessionService
         {
             // FromFileTime converts to local time. Values that are out of range throw and become
             // null below.
-            var utc = DateTime.FromFileTime(fileTime);
+            var local = DateTime.FromFileTime(fileTime);
             // Years before 1980 are treated as unset rather than real timestamps.
-            return utc.Year < 1980 ? (DateTime?)null : utc;
+            return local.Year < 1980 ? null : local;
         }
         catch
         {
