@@ -21,7 +21,7 @@ namespace FirewallToolkit.Services;
 ///   28 = TcpIp_V6 Connect
 ///   42 = UdpIp_V4 Send
 ///   58 = UdpIp_V6 Send
-/// For every event we extract the tuple EventHeader.ProcessId + RemoteAddress,
+/// For every event we extract the tuple payload PID + RemoteAddress,
 /// then hand it off to the caller.
 ///
 /// Requires admin privileges.
@@ -35,7 +35,7 @@ internal sealed class KernelNetworkMonitor : IDisposable
     /// The default predicate rejects every process, so a monitor started without a filter counts
     /// events but never emits any.
     /// </summary>
-    private System.Func<int, bool> _pidFilter = _ => false;
+    private Func<int, bool> _pidFilter = _ => false;
     private const int EmittedKeysCap = 100_000;
 
     /// <summary>
@@ -43,7 +43,7 @@ internal sealed class KernelNetworkMonitor : IDisposable
     /// this session. Kernel ETW emits a <b>Send event per packet</b>, not per
     /// flow, so without dedup the same flow would be reported repeatedly.
     /// </summary>
-    private System.Collections.Generic.HashSet<(int ProcessId, string RemoteAddress)> _emittedKeys = new();
+    private HashSet<(int ProcessId, string RemoteAddress)> _emittedKeys = new();
 
     /// <summary>
     /// Event IDs that represent actual "a program is talking to a remote host"
