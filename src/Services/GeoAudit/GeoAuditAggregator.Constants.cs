@@ -11,29 +11,29 @@ public partial class GeoAuditAggregator
 
     // Levels from CountryResolver.ClassifyLevel: time zone and public-IP source, user settings,
     // system and install traces, root certificates, and the MUI level.
-    private const string HklmResultsTimezone = "TIMEZONE";
-    private const string HklmRegionalFormat = "High";
-    private const string LogNetShPrefix = "Low";
-    private const string HklmRootCaCertificates = "BROWSER";
+    private const string TimeZoneLevel = "TIMEZONE";
+    private const string UserLevel = "High";
+    private const string SystemLevel = "Low";
+    private const string RootCertLevel = "BROWSER";
     private const string Hkcu = "HKCU";
 
     // Location fragments of the rows the verdict reads.
-    private const string IpRegionField = "CITY";
-    private const string rootCertSubdir = @"\ROOT\";
-    private const string UserRootCaTrustedCert = "CURRENTCULTURE";
-    private const string HklmNtCurrentVersionInstallTime = "INSTALLEDUI";
-    private const string UserContainer = ".DEFAULT";
-    private const string HklmCurrentVersionIntl = @"HKU\.DEFAULT";
-    private const string HklmCountryNewVal = "IMEASURE";
-    private const string HklmCountryUserIdCopy = "IFIRSTDAYOFWEEK";
-    private const string HklmCountryCalendarType = "ICALENDARTYPE";
-    private const string HklmCountryProperDecimal = "SDECIMAL";
-    private const string HklmW32TimeParametersType = "NTPSERVER";
-    private const string HklmLocationProviders9 = @"HKLM\SOFTWARE\MICROSOFT\WINDOWS\CURRENTVERSION\CAPABILITYACCESSMANAGER\CONSENTSTORE\LOCATION";
-    private const string HklmLocationProviders9500 = @"HKCU\SOFTWARE\MICROSOFT\WINDOWS\CURRENTVERSION\CAPABILITYACCESSMANAGER\CONSENTSTORE\LOCATION";
-    private const string HklmResultsTimezoneBias = "TIMEZONEKEYNAME";
-    private const string HklmResultsActiveTimeBias = "TIMEZONEID";
-    private const string HklmWwanService009 = "WLAN 802.11D";
-    private const string LogNetShWwan = "NETSH MBN";
-    private const string HklmMobilityReservedCache = "IMSI";
+    private const string CityField = "CITY";
+    private const string RootCertStore = @"\ROOT\";
+    private const string CurrentCultureField = "CURRENTCULTURE";
+    private const string InstalledUiField = "INSTALLEDUI";
+    private const string DefaultProfile = ".DEFAULT";
+    private const string DefaultProfileKey = @"HKU\.DEFAULT";
+    private const string MeasureField = "IMEASURE";
+    private const string FirstDayOfWeekField = "IFIRSTDAYOFWEEK";
+    private const string CalendarTypeField = "ICALENDARTYPE";
+    private const string DecimalField = "SDECIMAL";
+    private const string NtpServerField = "NTPSERVER";
+    private const string MachineLocationConsentKey = @"HKLM\SOFTWARE\MICROSOFT\WINDOWS\CURRENTVERSION\CAPABILITYACCESSMANAGER\CONSENTSTORE\LOCATION";
+    private const string UserLocationConsentKey = @"HKCU\SOFTWARE\MICROSOFT\WINDOWS\CURRENTVERSION\CAPABILITYACCESSMANAGER\CONSENTSTORE\LOCATION";
+    private const string TimeZoneKeyNameField = "TIMEZONEKEYNAME";
+    private const string TimeZoneIdField = "TIMEZONEID";
+    private const string WlanCountryField = "WLAN 802.11D";
+    private const string NetshMbnField = "NETSH MBN";
+    private const string ImsiField = "IMSI";
 }

@@ -62,18 +62,18 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
         // Key indicators
         var publicIpRegion = FindPublicIpRegion();
-        var timezoneIana = FindRawValueByLocFragment(HklmResultsTimezone, "TIMEZONEKEYNAME");
-        var timezoneTicks = FindRawValueByLocFragment(HklmResultsTimezone, "ACTIVETIMEBIAS");
-        var timezoneDisplay = FindRawValueByLocFragment(HklmResultsTimezone, "DISPLAYNAME");
-        var decimalSep = FindRawValueByLocFragment(HklmResultsTimezone, "SDECIMAL");
-        var subverDate = FindRawValueByLocFragment(HklmResultsTimezone, "SSHORTDATE");
-        var ipRegion = FindRawValueByLocFragment(HklmResultsTimezone, IpRegionField);
-        var ipTimezone = FindRawValueByLocFragment(HklmResultsTimezone, HklmResultsTimezone);
+        var timezoneIana = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneKeyNameField);
+        var timezoneTicks = FindRawValueByLocFragment(TimeZoneLevel, "ACTIVETIMEBIAS");
+        var timezoneDisplay = FindRawValueByLocFragment(TimeZoneLevel, "DISPLAYNAME");
+        var decimalSep = FindRawValueByLocFragment(TimeZoneLevel, DecimalField);
+        var subverDate = FindRawValueByLocFragment(TimeZoneLevel, "SSHORTDATE");
+        var ipRegion = FindRawValueByLocFragment(TimeZoneLevel, CityField);
+        var ipTimezone = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneLevel);
         var wifiRegion = FindWifiRegion();
         var simRegion = FindSimRegion();
-        var userRegion = FindTopRegion(HklmRegionalFormat);
-        var sysRegion = FindTopRegion(LogNetShPrefix);
-        var tzRegion = FindTopRegion(HklmResultsTimezone);
+        var userRegion = FindTopRegion(UserLevel);
+        var sysRegion = FindTopRegion(SystemLevel);
+        var tzRegion = FindTopRegion(TimeZoneLevel);
         // Where the machine actually is follows a fixed order: the public IP first, then Wi-Fi,
         // then the SIM. The first non-null source wins.
         var realLocation = publicIpRegion ?? wifiRegion ?? simRegion;
@@ -115,8 +115,8 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec2} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
-        OutputGroupedLevel(HklmRegionalFormat, userRegion, Strings.GeoAudit_Verdict_RegionalConfig);
-        OutputGroupedLevel(HklmResultsTimezone, tzRegion, Strings.GeoAudit_Verdict_Timezone);
+        OutputGroupedLevel(UserLevel, userRegion, Strings.GeoAudit_Verdict_RegionalConfig);
+        OutputGroupedLevel(TimeZoneLevel, tzRegion, Strings.GeoAudit_Verdict_Timezone);
         // SHORTDATE-based date format
         var subverDateShown = FindRawValue("SSHORTDATE");
         // "N/A" is treated as absent. A format missing from the table still prints, with the
@@ -129,8 +129,8 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
             // The region column shows "N/A" when the format has no country mapping.
             _emit($"{Strings.GeoAudit_Verdict_DateFormat,-22}    {(countryRegion is not null ? countryRegion + " " : "N/A"),-10}    {subverDateShown}  ({Strings.GeoAudit_Verdict_Also} {fullDesc})", DayBlue);
         }
-        var sysCerts = CountHitsForLevelContaining(HklmRegionalFormat, rootCertSubdir);
-        var trustedCerts = FindRawValue(UserRootCaTrustedCert);
+        var sysCerts = CountHitsForLevelContaining(UserLevel, RootCertStore);
+        var trustedCerts = FindRawValue(CurrentCultureField);
         // Certificate rows are counted in the user-format level. The row prints only when a user
         // region exists to attach them to.
         if (sysCerts > 0 && userRegion is not null)
@@ -140,16 +140,16 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec3} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
-        OutputGroupedLevel(LogNetShPrefix, sysRegion, Strings.GeoAudit_Verdict_NetInterfaces);
+        OutputGroupedLevel(SystemLevel, sysRegion, Strings.GeoAudit_Verdict_NetInterfaces);
         var winRegHistoryCount = 0;
         foreach (var h in _hits)
-            if (h.Level == LogNetShPrefix && h.Source.ToUpperInvariant().Contains("WINREG.HISTORY"))
+            if (h.Level == SystemLevel && h.Source.ToUpperInvariant().Contains("WINREG.HISTORY"))
                 winRegHistoryCount++;
         if (winRegHistoryCount > 0 && sysRegion is not null)
             _emit($"{Strings.GeoAudit_Verdict_RegHistory,-22}    {sysRegion,-10}    {winRegHistoryCount}", Gray);
 
-        var subverInstallTime = FindRawValue(HklmNtCurrentVersionInstallTime);
-        var userHived = CountHitsForLevelContaining(LogNetShPrefix, UserContainer);
+        var subverInstallTime = FindRawValue(InstalledUiField);
+        var userHived = CountHitsForLevelContaining(SystemLevel, DefaultProfile);
         if (userHived > 0 && sysRegion is not null)
             _emit($"{Strings.GeoAudit_Verdict_NetInterfaces,-22}    {sysRegion,-10}    {userHived}{(subverInstallTime is not null ? "  " + Strings.GeoAudit_Verdict_InstalledOn + subverInstallTime + ")" : "")}", Gray);
         var appHistParams = 0;
@@ -191,12 +191,12 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputDecimalIndicator();
 
         // Measurement system (iMeasure)
-        var iMeasure = FindRawValue(HklmCountryNewVal);
+        var iMeasure = FindRawValue(MeasureField);
         if (iMeasure is not null && iMeasure != "N/A")
             _emit($"{Strings.GeoAudit_Verdict_Measure,-15}    {(iMeasure == "0" ? Strings.GeoAudit_Verdict_Metric : iMeasure == "1" ? Strings.GeoAudit_Verdict_Imperial : iMeasure)}", DayBlue);
 
         // First day of week
-        var iFirstDay = FindRawValue(HklmCountryUserIdCopy);
+        var iFirstDay = FindRawValue(FirstDayOfWeekField);
         if (iFirstDay is not null && iFirstDay != "N/A")
         {
             // Only the codes 0, 5 and 6 get day names, and other codes are shown raw.
@@ -205,7 +205,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
 
         // Calendar type
-        var sCalendar = FindRawValue(HklmCountryCalendarType);
+        var sCalendar = FindRawValue(CalendarTypeField);
         if (sCalendar is not null && sCalendar != "N/A")
         {
             // The "neutral" check ignores letter case.
@@ -214,7 +214,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
 
         // NTP server
-        var ntpServer = FindRawValue(HklmW32TimeParametersType);
+        var ntpServer = FindRawValue(NtpServerField);
         if (ntpServer is not null && ntpServer != "N/A")
         {
             // This check is case-sensitive, so it only matches lower-case "domain controller".
@@ -223,11 +223,11 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
 
         // Windows location
-        var winLocPath = FindRawValueByPath(HklmLocationProviders9);
+        var winLocPath = FindRawValueByPath(MachineLocationConsentKey);
         // The first provider path is tried first, and the second is consulted only when the first
         // yields nothing.
         if (winLocPath is null)
-            winLocPath = FindRawValueByPath(HklmLocationProviders9500);
+            winLocPath = FindRawValueByPath(UserLocationConsentKey);
         if (winLocPath is not null && winLocPath != "N/A")
         {
             // Any value containing "denied", in any letter case, is replaced by the localized
@@ -279,13 +279,13 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         if (sysRegion is not null)
         {
-            var sysCount = CountForLevelDedup(sysRegion, LogNetShPrefix);
+            var sysCount = CountForLevelDedup(sysRegion, SystemLevel);
             _emit($"{Strings.GeoAudit_Verdict_SysRegion,-24}    {sysRegion}    ({sysCount} {Strings.GeoAudit_Verdict_SourcesShort})", BrightGreen);
             _emit("     " + Strings.GeoAudit_Verdict_SetDuringInstall, BrightGreen);
         }
         if (userRegion is not null)
         {
-            var usrCount = CountForLevelDedup(userRegion, HklmRegionalFormat);
+            var usrCount = CountForLevelDedup(userRegion, UserLevel);
             _emit($"{Strings.GeoAudit_Verdict_UserRegion,-24}    {userRegion}    ({usrCount} {Strings.GeoAudit_Verdict_SourcesShort})", BrightGreen);
             _emit("     " + Strings.GeoAudit_Verdict_SetByUser, BrightGreen);
         }
@@ -294,7 +294,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         if (tzRegion is not null)
         {
             // The timezone bias is read first, with the active bias as fallback.
-            var tzTicksRaw = FindRawValue(HklmResultsTimezoneBias) ?? FindRawValue(HklmResultsActiveTimeBias);
+            var tzTicksRaw = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
             var tzDetail = tzRegion;
             if (tzTicksRaw is not null)
                 tzDetail += $" ({tzTicksRaw})";
@@ -313,7 +313,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
             string? ianaCountry = null;
             if (GeoData.IanaTimezoneToIso2.TryGetValue(ipTimezone, out var ianaIso)) ianaCountry = ianaIso;
 
-            var displayRaw = FindRawValue(HklmResultsTimezoneBias) ?? FindRawValue(HklmResultsActiveTimeBias);
+            var displayRaw = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
             string? dispCountry = null;
             if (displayRaw is not null && GeoData.TimeZoneToIso2.TryGetValue(displayRaw, out var dispIso))
                 dispCountry = dispIso;
@@ -484,7 +484,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         var seen = new HashSet<string>();
         foreach (var h in _hits)
         {
-            if (h.Level != HklmRootCaCertificates) continue;
+            if (h.Level != RootCertLevel) continue;
             if (h.Country is null) continue;
             // Certificates are grouped by country plus only the first 30 characters of the value,
             // so two values that share the same first 30 characters under one country count as one
@@ -515,7 +515,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         {
             var src = (e.Source ?? "").ToUpperInvariant();
             var loc = e.Location.ToUpperInvariant();
-            if (src.Contains(HklmResultsTimezone) || loc.Contains(HklmResultsTimezone))
+            if (src.Contains(TimeZoneLevel) || loc.Contains(TimeZoneLevel))
                 if (loc.Contains("COUNTRYCODE") && e.Value.Length == 2)
                     return e.Value.ToUpperInvariant();
         }
@@ -550,9 +550,9 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                     // The first currency found on each side wins, and later entries are ignored.
                     // The user-side check runs first, so a location matching both sides counts as
                     // user.
-                    if (loc.Contains(HklmRegionalFormat) || loc.Contains(Hkcu))
+                    if (loc.Contains(UserLevel) || loc.Contains(Hkcu))
                     { if (userCurr is null) userCurr = e.Value.Trim(); }
-                    else if (loc.Contains(HklmCurrentVersionIntl) || loc.Contains(LogNetShPrefix))
+                    else if (loc.Contains(DefaultProfileKey) || loc.Contains(SystemLevel))
                     { if (sysCurr is null) sysCurr = e.Value.Trim(); }
                 }
             }
@@ -576,7 +576,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
     private void OutputDecimalIndicator()
     {
-        var dec = FindRawValue(HklmCountryProperDecimal);
+        var dec = FindRawValue(DecimalField);
         if (dec is not null && dec != "N/A")
         {
             var label = dec == "," ? Strings.GeoAudit_Verdict_DecComma : dec == "." ? Strings.GeoAudit_Verdict_DecDot : dec;
@@ -672,7 +672,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
     }
 
     /// <summary>
-    /// Returns the first two-letter region found in a hex dump under the WWAN service location.
+    /// Returns the first two-letter region found in a hex dump under the WLAN 802.11d location.
     /// </summary>
     private string? FindWifiRegion()
     {
@@ -680,7 +680,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         {
             // The value must be at least 11 characters so the two characters starting at index 9
             // exist.
-            if (e.Location.ToUpperInvariant().Contains(HklmWwanService009) && e.Value.StartsWith("0x") && e.Value.Length >= 11)
+            if (e.Location.ToUpperInvariant().Contains(WlanCountryField) && e.Value.StartsWith("0x") && e.Value.Length >= 11)
             {
                 var hex = e.Value.Substring(9, 2).ToUpperInvariant();
                 // Only two ASCII capital letters are taken as a region; any other pair is skipped
@@ -701,7 +701,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         foreach (var h in _hits)
         {
             var src = (h.Source ?? "").ToUpperInvariant();
-            if (src.Contains(LogNetShWwan) || src.Contains(HklmMobilityReservedCache))
+            if (src.Contains(NetshMbnField) || src.Contains(ImsiField))
                 return h.Country;
         }
         return null;
