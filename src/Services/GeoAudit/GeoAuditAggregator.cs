@@ -63,11 +63,11 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         // Key indicators
         var publicIpRegion = FindPublicIpRegion();
         var timezoneIana = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneKeyNameField);
-        var timezoneTicks = FindRawValueByLocFragment(TimeZoneLevel, "ACTIVETIMEBIAS");
-        var timezoneDisplay = FindRawValueByLocFragment(TimeZoneLevel, "DISPLAYNAME");
+        var activeTimeBias = FindRawValueByLocFragment(TimeZoneLevel, "ACTIVETIMEBIAS");
+        var asnOrg = FindRawValueByLocFragment(TimeZoneLevel, "DISPLAYNAME");
         var decimalSep = FindRawValueByLocFragment(TimeZoneLevel, DecimalField);
-        var subverDate = FindRawValueByLocFragment(TimeZoneLevel, "SSHORTDATE");
-        var ipRegion = FindRawValueByLocFragment(TimeZoneLevel, CityField);
+        var ipShortDate = FindRawValueByLocFragment(TimeZoneLevel, "SSHORTDATE");
+        var ipCity = FindRawValueByLocFragment(TimeZoneLevel, CityField);
         var ipTimezone = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneLevel);
         var wifiRegion = FindWifiRegion();
         var simRegion = FindSimRegion();
@@ -79,7 +79,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         var realLocation = publicIpRegion ?? wifiRegion ?? simRegion;
 
         // VPN detection
-        bool vpnDetected = DetectVpn(timezoneTicks, timezoneDisplay, decimalSep);
+        bool vpnDetected = DetectVpn(activeTimeBias, asnOrg, decimalSep);
 
         // ==================== SECTION 1: Key Indicators ====================
         _emit("", DayBlue);
@@ -88,13 +88,13 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
         if (publicIpRegion is not null)
         {
-            var details2 = "";
-            if (subverDate is not null) details2 += subverDate;
-            if (timezoneIana is not null) details2 += " → " + timezoneIana;
-            if (ipRegion is not null) details2 += ", " + ipRegion;
-            if (timezoneTicks is not null)
-                details2 += $" ({timezoneTicks})";
-            _emit($"{Strings.GeoAudit_Verdict_PubIP,-22}    {publicIpRegion,-10}    {details2}", Gray);
+            var ipDetails = "";
+            if (ipShortDate is not null) ipDetails += ipShortDate;
+            if (timezoneIana is not null) ipDetails += " → " + timezoneIana;
+            if (ipCity is not null) ipDetails += ", " + ipCity;
+            if (activeTimeBias is not null)
+                ipDetails += $" ({activeTimeBias})";
+            _emit($"{Strings.GeoAudit_Verdict_PubIP,-22}    {publicIpRegion,-10}    {ipDetails}", Gray);
             if (vpnDetected)
                 _emit("  ⚠️ " + Strings.GeoAudit_Verdict_VpnHost, Magenta);
         }
@@ -118,23 +118,23 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputGroupedLevel(UserLevel, userRegion, Strings.GeoAudit_Verdict_RegionalConfig);
         OutputGroupedLevel(TimeZoneLevel, tzRegion, Strings.GeoAudit_Verdict_Timezone);
         // SHORTDATE-based date format
-        var subverDateShown = FindRawValue("SSHORTDATE");
+        var shortDateFormat = FindRawValue("SSHORTDATE");
         // "N/A" is treated as absent. A format missing from the table still prints, with the
         // unknown-format text in place of a description.
-        if (subverDateShown is not null && subverDateShown != "N/A")
+        if (shortDateFormat is not null && shortDateFormat != "N/A")
         {
             string? countryRegion = null;
-            if (GeoData.DateFormatToIso2.TryGetValue(subverDateShown, out var drIso)) countryRegion = drIso;
-            string fullDesc = DateFormatFull.TryGetValue(subverDateShown, out var df) ? df : Strings.GeoAudit_Verdict_UnknownFormat;
+            if (GeoData.DateFormatToIso2.TryGetValue(shortDateFormat, out var drIso)) countryRegion = drIso;
+            string fullDesc = DateFormatFull.TryGetValue(shortDateFormat, out var df) ? df : Strings.GeoAudit_Verdict_UnknownFormat;
             // The region column shows "N/A" when the format has no country mapping.
-            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-22}    {(countryRegion is not null ? countryRegion + " " : "N/A"),-10}    {subverDateShown}  ({Strings.GeoAudit_Verdict_Also} {fullDesc})", DayBlue);
+            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-22}    {(countryRegion is not null ? countryRegion + " " : "N/A"),-10}    {shortDateFormat}  ({Strings.GeoAudit_Verdict_Also} {fullDesc})", DayBlue);
         }
-        var sysCerts = CountHitsForLevelContaining(UserLevel, RootCertStore);
-        var trustedCerts = FindRawValue(CurrentCultureField);
+        var rootCertHits = CountHitsForLevelContaining(UserLevel, RootCertStore);
+        var currentCulture = FindRawValue(CurrentCultureField);
         // Certificate rows are counted in the user-format level. The row prints only when a user
         // region exists to attach them to.
-        if (sysCerts > 0 && userRegion is not null)
-            _emit($"{Strings.GeoAudit_Verdict_CertStore,-22}    {userRegion,-10}    {sysCerts} ({Strings.GeoAudit_Verdict_Certs}{(trustedCerts is not null ? " | " + trustedCerts : "")})", Gray);
+        if (rootCertHits > 0 && userRegion is not null)
+            _emit($"{Strings.GeoAudit_Verdict_CertStore,-22}    {userRegion,-10}    {rootCertHits} ({Strings.GeoAudit_Verdict_Certs}{(currentCulture is not null ? " | " + currentCulture : "")})", Gray);
 
         // ==================== SECTION 3: Timestamps / App traces ====================
         _emit("", DayBlue);
@@ -148,10 +148,10 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         if (winRegHistoryCount > 0 && sysRegion is not null)
             _emit($"{Strings.GeoAudit_Verdict_RegHistory,-22}    {sysRegion,-10}    {winRegHistoryCount}", Gray);
 
-        var subverInstallTime = FindRawValue(InstalledUiField);
-        var userHived = CountHitsForLevelContaining(SystemLevel, DefaultProfile);
-        if (userHived > 0 && sysRegion is not null)
-            _emit($"{Strings.GeoAudit_Verdict_NetInterfaces,-22}    {sysRegion,-10}    {userHived}{(subverInstallTime is not null ? "  " + Strings.GeoAudit_Verdict_InstalledOn + subverInstallTime + ")" : "")}", Gray);
+        var installUiLanguage = FindRawValue(InstalledUiField);
+        var defaultProfileHits = CountHitsForLevelContaining(SystemLevel, DefaultProfile);
+        if (defaultProfileHits > 0 && sysRegion is not null)
+            _emit($"{Strings.GeoAudit_Verdict_NetInterfaces,-22}    {sysRegion,-10}    {defaultProfileHits}{(installUiLanguage is not null ? "  " + Strings.GeoAudit_Verdict_InstalledOn + installUiLanguage + ")" : "")}", Gray);
         var appHistParams = 0;
         foreach (var h in _hits)
         {
@@ -181,10 +181,10 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputCurrencyIndicators();
 
         // Date format
-        if (subverDateShown is not null && subverDateShown != "N/A")
+        if (shortDateFormat is not null && shortDateFormat != "N/A")
         {
-            string full = DateFormatFull.TryGetValue(subverDateShown, out var fullDesc) ? fullDesc : Strings.GeoAudit_Verdict_UnknownFormat;
-            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-15}    {subverDateShown}    {full}", DayBlue);
+            string full = DateFormatFull.TryGetValue(shortDateFormat, out var fullDesc) ? fullDesc : Strings.GeoAudit_Verdict_UnknownFormat;
+            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-15}    {shortDateFormat}    {full}", DayBlue);
         }
 
         // Decimal separator
@@ -218,8 +218,8 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         if (ntpServer is not null && ntpServer != "N/A")
         {
             // This check is case-sensitive, so it only matches lower-case "domain controller".
-            var utc = ntpServer.Contains("domain controller") ? " " + Strings.GeoAudit_Verdict_NtpStandard : "";
-            _emit($"{Strings.GeoAudit_Verdict_NtpServer,-15}    {ntpServer}{utc}", DayBlue);
+            var ntpNote = ntpServer.Contains("domain controller") ? " " + Strings.GeoAudit_Verdict_NtpStandard : "";
+            _emit($"{Strings.GeoAudit_Verdict_NtpServer,-15}    {ntpServer}{ntpNote}", DayBlue);
         }
 
         // Windows location
@@ -242,12 +242,12 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputMuiIndicator();
 
         // .NET hints
-        if (trustedCerts is not null)
-            _emit($"{"  (.NET CU)",-22}    {trustedCerts}    {Strings.GeoAudit_Verdict_DotNetUser} {userRegion ?? "?"}", DayBlue);
-        // The install time is not printed a second time when it equals the trusted-certificates
-        // value shown just above.
-        if (subverInstallTime is not null && subverInstallTime != trustedCerts)
-            _emit($"{"  (.NET Install)",-22}    {subverInstallTime}    {Strings.GeoAudit_Verdict_DotNetInstall} {sysRegion ?? "?"}", DayBlue);
+        if (currentCulture is not null)
+            _emit($"{"  (.NET CU)",-22}    {currentCulture}    {Strings.GeoAudit_Verdict_DotNetUser} {userRegion ?? "?"}", DayBlue);
+        // The install UI language is not printed a second time when it equals the current culture
+        // shown just above.
+        if (installUiLanguage is not null && installUiLanguage != currentCulture)
+            _emit($"{"  (.NET Install)",-22}    {installUiLanguage}    {Strings.GeoAudit_Verdict_DotNetInstall} {sysRegion ?? "?"}", DayBlue);
 
         var vpnProfiles = CollectVpnProfiles();
 
@@ -261,8 +261,8 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                 ipDetail += $" ({timezoneIana})";
             ipDetail += $" {Strings.GeoAudit_Verdict_ByPublicIP}";
             _emit($"{Strings.GeoAudit_Verdict_RealLoc,-24}    {ipDetail}", BrightGreen);
-            if (subverDate is not null)
-                _emit($"  {subverDate}, {timezoneTicks ?? "?"}", BrightGreen);
+            if (ipShortDate is not null)
+                _emit($"  {ipShortDate}, {activeTimeBias ?? "?"}", BrightGreen);
             if (vpnDetected)
             {
                 _emit("  ⚠️ " + Strings.GeoAudit_Verdict_VpnHost + ".", Magenta);
@@ -293,11 +293,11 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         if (tzRegion is not null)
         {
-            // The timezone bias is read first, with the active bias as fallback.
-            var tzTicksRaw = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
+            // The time zone key name is read first, with the time zone ID as fallback.
+            var tzKeyName = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
             var tzDetail = tzRegion;
-            if (tzTicksRaw is not null)
-                tzDetail += $" ({tzTicksRaw})";
+            if (tzKeyName is not null)
+                tzDetail += $" ({tzKeyName})";
             // The notes are checked in order: user region, then system region, then real location.
             // If two of them match, the first one wins.
             var tzNote = tzRegion == userRegion ? "  " + Strings.GeoAudit_Verdict_TzMatchUser :
