@@ -111,7 +111,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         else
             _emit($"{Strings.GeoAudit_Verdict_ModemSim,-22}    {Strings.GeoAudit_Verdict_NA,-10}    {Strings.GeoAudit_Verdict_ModemNotFound}", DayBlue);
 
-        // ==================== SECTION 2: Official metadata ====================
+        // ==================== SECTION 2: User settings ====================
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec2} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
@@ -173,7 +173,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                 _emit($"{kv.Key,-10}    {kv.Value}", Gray);
         }
 
-        // ==================== SECTION 5: Conclusion ====================
+        // ==================== SECTION 5: Regional indicators ====================
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec5} ---", Blue);
 
