@@ -21,9 +21,9 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
             [GeoData.DateFormatMdY] = Strings.GeoAudit_Verdict_Us + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatDmY] = Strings.GeoAudit_Verdict_Euro + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatYmd] = Strings.GeoAudit_Verdict_Asia,
-            [GeoData.DateFormatYmdDot] = Strings.GeoAudit_Verdict_EuroCzech + Strings.GeoAudit_Verdict_Etc,
+            [GeoData.DateFormatCzech] = Strings.GeoAudit_Verdict_EuroCzech + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatDmYDot] = Strings.GeoAudit_Verdict_EuroRussia,
-            [GeoData.DateFormatMdYSlash] = Strings.GeoAudit_Verdict_Japan,
+            [GeoData.DateFormatJapan] = Strings.GeoAudit_Verdict_Japan,
             [GeoData.DateFormatSweden] = Strings.GeoAudit_Verdict_Sweden,
         };
 

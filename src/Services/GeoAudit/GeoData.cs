@@ -11,9 +11,9 @@ public static class GeoData
     public const string DateFormatMdY = "M/d/yyyy";
     public const string DateFormatDmY = "dd/MM/yyyy";
     public const string DateFormatYmd = "yyyy/M/d";
-    public const string DateFormatYmdDot = "d. M. yyyy";
+    public const string DateFormatCzech = "d. M. yyyy";
     public const string DateFormatDmYDot = "dd.MM.yyyy";
-    public const string DateFormatMdYSlash = "yyyy/MM/dd";
+    public const string DateFormatJapan = "yyyy/MM/dd";
     public const string DateFormatSweden = "yyyy-MM-dd";
 
     /// <summary>
