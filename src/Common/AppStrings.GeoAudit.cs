@@ -24,7 +24,7 @@ internal static partial class AppStrings
     public const string GeoAudit_LowercaseNone = "none";
     public const string GeoAudit_LowercaseNoPrefix = "no ";
     public const string GeoAudit_LowercaseBlank = "blank";
-    public const string GeoAudit_Level_OS = "DEVICE";
+    public const string GeoAudit_Level_Device = "DEVICE";
     public const string GeoAudit_Level_Error = "ERROR";
     public const string GeoAudit_ScannerErrorPrefix = "scanner failed: ";
 }

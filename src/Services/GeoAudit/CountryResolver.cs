@@ -158,8 +158,8 @@ namespace FirewallToolkit.Services.GeoAudit
             {
                 // A locale such as "en-US.UTF-8" or "zh_Hans_CN" yields the last two-letter subtag
                 // after the first part, here "US" and "CN".
-                string lClass = ParseLocaleCountry(val);
-                if (lClass != null) return lClass;
+                string localeCountry = ParseLocaleCountry(val);
+                if (localeCountry != null) return localeCountry;
             }
 
             // IANA timezone

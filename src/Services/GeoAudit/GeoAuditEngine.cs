@@ -123,9 +123,9 @@ namespace FirewallToolkit.Services.GeoAudit {
         /// </summary>
         private void AddIpEntry(string source, string location, string value, string resolvedCountry) {
             string level = CountryResolver.ClassifyLevel(source, location);
-            // An explicit country wins. Otherwise, OS-level entries are never resolved into hits,
+            // An explicit country wins. Otherwise, device-level entries are never resolved into hits,
             // just as in RunScanner.
-            string detected = resolvedCountry ?? (level == AppStrings.GeoAudit_Level_OS ? null : CountryResolver.Resolve(location, value));
+            string detected = resolvedCountry ?? (level == AppStrings.GeoAudit_Level_Device ? null : CountryResolver.Resolve(location, value));
 
             _aggregator.AddEntry(source, location, value, level);
             if (detected != null)
@@ -173,8 +173,8 @@ namespace FirewallToolkit.Services.GeoAudit {
                 // already added and then adds one error row for the block.
                 foreach (var entry in scanner.Scan()) {
                     string level = CountryResolver.ClassifyLevel(entry.Source, entry.Location);
-                    // OS-level entries are kept for the analysis but never count as a country hit.
-                    string detected = level == AppStrings.GeoAudit_Level_OS ? null : CountryResolver.Resolve(entry.Location, entry.Value);
+                    // Device-level entries are kept for the analysis but never count as a country hit.
+                    string detected = level == AppStrings.GeoAudit_Level_Device ? null : CountryResolver.Resolve(entry.Location, entry.Value);
                     _aggregator.AddEntry(entry.Source, entry.Location, entry.Value, level);
                     if (detected != null)
                         _aggregator.AddHit(detected, level, entry.Location, entry.Value);
