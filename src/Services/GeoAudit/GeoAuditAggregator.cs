@@ -140,7 +140,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec3} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
-        OutputGroupedLevel(SystemLevel, sysRegion, Strings.GeoAudit_Verdict_NetInterfaces);
+        OutputGroupedLevel(SystemLevel, sysRegion, Strings.GeoAudit_Verdict_SystemSettings);
         var winRegHistoryCount = 0;
         foreach (var h in _hits)
             if (h.Level == SystemLevel && h.Source.ToUpperInvariant().Contains("WINREG.HISTORY"))
@@ -151,7 +151,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         var installUiLanguage = FindRawValue(InstalledUiField);
         var defaultProfileHits = CountHitsForLevelContaining(SystemLevel, DefaultProfile);
         if (defaultProfileHits > 0 && sysRegion is not null)
-            _emit($"{Strings.GeoAudit_Verdict_NetInterfaces,-22}    {sysRegion,-10}    {defaultProfileHits}{(installUiLanguage is not null ? "  " + Strings.GeoAudit_Verdict_InstalledOn + installUiLanguage + ")" : "")}", Gray);
+            _emit($"{Strings.GeoAudit_Verdict_SystemSettings,-22}    {sysRegion,-10}    {defaultProfileHits}{(installUiLanguage is not null ? "  " + Strings.GeoAudit_Verdict_InstallUiLanguage + installUiLanguage + ")" : "")}", Gray);
         var appHistParams = 0;
         foreach (var h in _hits)
         {
