@@ -131,7 +131,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
         var rootCertHits = CountHitsForLevelContaining(UserLevel, RootCertStore);
         var currentCulture = FindRawValue(CurrentCultureField);
-        // Certificate rows are counted in the user-format level. The row prints only when a user
+        // Certificate rows are counted in the user level. The row prints only when a user
         // region exists to attach them to.
         if (rootCertHits > 0 && userRegion is not null)
             _emit($"{Strings.GeoAudit_Verdict_CertStore,-22}    {userRegion,-10}    {rootCertHits} ({Strings.GeoAudit_Verdict_Certs}{(currentCulture is not null ? " | " + currentCulture : "")})", Gray);
