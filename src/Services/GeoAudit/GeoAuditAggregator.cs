@@ -21,9 +21,9 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
             [GeoData.DateFormatMdY] = Strings.GeoAudit_Verdict_Us + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatDmY] = Strings.GeoAudit_Verdict_Euro + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatYmd] = Strings.GeoAudit_Verdict_Asia,
-            [GeoData.DateFormatYmdDot] = Strings.GeoAudit_Verdict_EuroCzech + Strings.GeoAudit_Verdict_Etc,
+            [GeoData.DateFormatCzech] = Strings.GeoAudit_Verdict_EuroCzech + Strings.GeoAudit_Verdict_Etc,
             [GeoData.DateFormatDmYDot] = Strings.GeoAudit_Verdict_EuroRussia,
-            [GeoData.DateFormatMdYSlash] = Strings.GeoAudit_Verdict_Japan,
+            [GeoData.DateFormatJapan] = Strings.GeoAudit_Verdict_Japan,
             [GeoData.DateFormatSweden] = Strings.GeoAudit_Verdict_Sweden,
         };
 
@@ -62,24 +62,24 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
         // Key indicators
         var publicIpRegion = FindPublicIpRegion();
-        var timezoneIana = FindRawValueByLocFragment(HklmResultsTimezone, "TIMEZONEKEYNAME");
-        var timezoneTicks = FindRawValueByLocFragment(HklmResultsTimezone, "ACTIVETIMEBIAS");
-        var timezoneDisplay = FindRawValueByLocFragment(HklmResultsTimezone, "DISPLAYNAME");
-        var decimalSep = FindRawValueByLocFragment(HklmResultsTimezone, "SDECIMAL");
-        var subverDate = FindRawValueByLocFragment(HklmResultsTimezone, "SSHORTDATE");
-        var ipRegion = FindRawValueByLocFragment(HklmResultsTimezone, IpRegionField);
-        var ipTimezone = FindRawValueByLocFragment(HklmResultsTimezone, HklmResultsTimezone);
+        var timezoneIana = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneKeyNameField);
+        var activeTimeBias = FindRawValueByLocFragment(TimeZoneLevel, "ACTIVETIMEBIAS");
+        var asnOrg = FindRawValueByLocFragment(TimeZoneLevel, "DISPLAYNAME");
+        var decimalSep = FindRawValueByLocFragment(TimeZoneLevel, DecimalField);
+        var ipShortDate = FindRawValueByLocFragment(TimeZoneLevel, "SSHORTDATE");
+        var ipCity = FindRawValueByLocFragment(TimeZoneLevel, CityField);
+        var ipTimezone = FindRawValueByLocFragment(TimeZoneLevel, TimeZoneLevel);
         var wifiRegion = FindWifiRegion();
         var simRegion = FindSimRegion();
-        var userRegion = FindTopRegion(HklmRegionalFormat);
-        var sysRegion = FindTopRegion(LogNetShPrefix);
-        var tzRegion = FindTopRegion(HklmResultsTimezone);
+        var userRegion = FindTopRegion(UserLevel);
+        var sysRegion = FindTopRegion(SystemLevel);
+        var tzRegion = FindTopRegion(TimeZoneLevel);
         // Where the machine actually is follows a fixed order: the public IP first, then Wi-Fi,
         // then the SIM. The first non-null source wins.
         var realLocation = publicIpRegion ?? wifiRegion ?? simRegion;
 
         // VPN detection
-        bool vpnDetected = DetectVpn(timezoneTicks, timezoneDisplay, decimalSep);
+        bool vpnDetected = DetectVpn(activeTimeBias, asnOrg, decimalSep);
 
         // ==================== SECTION 1: Key Indicators ====================
         _emit("", DayBlue);
@@ -88,13 +88,13 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
         if (publicIpRegion is not null)
         {
-            var details2 = "";
-            if (subverDate is not null) details2 += subverDate;
-            if (timezoneIana is not null) details2 += " → " + timezoneIana;
-            if (ipRegion is not null) details2 += ", " + ipRegion;
-            if (timezoneTicks is not null)
-                details2 += $" ({timezoneTicks})";
-            _emit($"{Strings.GeoAudit_Verdict_PubIP,-22}    {publicIpRegion,-10}    {details2}", Gray);
+            var ipDetails = "";
+            if (ipShortDate is not null) ipDetails += ipShortDate;
+            if (timezoneIana is not null) ipDetails += " → " + timezoneIana;
+            if (ipCity is not null) ipDetails += ", " + ipCity;
+            if (activeTimeBias is not null)
+                ipDetails += $" ({activeTimeBias})";
+            _emit($"{Strings.GeoAudit_Verdict_PubIP,-22}    {publicIpRegion,-10}    {ipDetails}", Gray);
             if (vpnDetected)
                 _emit("  ⚠️ " + Strings.GeoAudit_Verdict_VpnHost, Magenta);
         }
@@ -111,47 +111,47 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         else
             _emit($"{Strings.GeoAudit_Verdict_ModemSim,-22}    {Strings.GeoAudit_Verdict_NA,-10}    {Strings.GeoAudit_Verdict_ModemNotFound}", DayBlue);
 
-        // ==================== SECTION 2: Official metadata ====================
+        // ==================== SECTION 2: User settings ====================
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec2} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
-        OutputGroupedLevel(HklmRegionalFormat, userRegion, Strings.GeoAudit_Verdict_RegionalConfig);
-        OutputGroupedLevel(HklmResultsTimezone, tzRegion, Strings.GeoAudit_Verdict_Timezone);
+        OutputGroupedLevel(UserLevel, userRegion, Strings.GeoAudit_Verdict_RegionalConfig);
+        OutputGroupedLevel(TimeZoneLevel, tzRegion, Strings.GeoAudit_Verdict_Timezone);
         // SHORTDATE-based date format
-        var subverDateShown = FindRawValue("SSHORTDATE");
+        var shortDateFormat = FindRawValue("SSHORTDATE");
         // "N/A" is treated as absent. A format missing from the table still prints, with the
         // unknown-format text in place of a description.
-        if (subverDateShown is not null && subverDateShown != "N/A")
+        if (shortDateFormat is not null && shortDateFormat != "N/A")
         {
             string? countryRegion = null;
-            if (GeoData.DateFormatToIso2.TryGetValue(subverDateShown, out var drIso)) countryRegion = drIso;
-            string fullDesc = DateFormatFull.TryGetValue(subverDateShown, out var df) ? df : Strings.GeoAudit_Verdict_UnknownFormat;
+            if (GeoData.DateFormatToIso2.TryGetValue(shortDateFormat, out var drIso)) countryRegion = drIso;
+            string fullDesc = DateFormatFull.TryGetValue(shortDateFormat, out var df) ? df : Strings.GeoAudit_Verdict_UnknownFormat;
             // The region column shows "N/A" when the format has no country mapping.
-            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-22}    {(countryRegion is not null ? countryRegion + " " : "N/A"),-10}    {subverDateShown}  ({Strings.GeoAudit_Verdict_Also} {fullDesc})", DayBlue);
+            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-22}    {(countryRegion is not null ? countryRegion + " " : "N/A"),-10}    {shortDateFormat}  ({Strings.GeoAudit_Verdict_Also} {fullDesc})", DayBlue);
         }
-        var sysCerts = CountHitsForLevelContaining(HklmRegionalFormat, rootCertSubdir);
-        var trustedCerts = FindRawValue(UserRootCaTrustedCert);
-        // Certificate rows are counted in the user-format level. The row prints only when a user
+        var rootCertHits = CountHitsForLevelContaining(UserLevel, RootCertStore);
+        var currentCulture = FindRawValue(CurrentCultureField);
+        // Certificate rows are counted in the user level. The row prints only when a user
         // region exists to attach them to.
-        if (sysCerts > 0 && userRegion is not null)
-            _emit($"{Strings.GeoAudit_Verdict_CertStore,-22}    {userRegion,-10}    {sysCerts} ({Strings.GeoAudit_Verdict_Certs}{(trustedCerts is not null ? " | " + trustedCerts : "")})", Gray);
+        if (rootCertHits > 0 && userRegion is not null)
+            _emit($"{Strings.GeoAudit_Verdict_CertStore,-22}    {userRegion,-10}    {rootCertHits} ({Strings.GeoAudit_Verdict_Certs}{(currentCulture is not null ? " | " + currentCulture : "")})", Gray);
 
         // ==================== SECTION 3: Timestamps / App traces ====================
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec3} ---", Blue);
         _emit($"{Strings.GeoAudit_Verdict_Source,-22}    {Strings.GeoAudit_Verdict_Region,-10}    {Strings.GeoAudit_Verdict_SourceCount}", DayBlue);
-        OutputGroupedLevel(LogNetShPrefix, sysRegion, Strings.GeoAudit_Verdict_NetInterfaces);
+        OutputGroupedLevel(SystemLevel, sysRegion, Strings.GeoAudit_Verdict_SystemSettings);
         var winRegHistoryCount = 0;
         foreach (var h in _hits)
-            if (h.Level == LogNetShPrefix && h.Source.ToUpperInvariant().Contains("WINREG.HISTORY"))
+            if (h.Level == SystemLevel && h.Source.ToUpperInvariant().Contains("WINREG.HISTORY"))
                 winRegHistoryCount++;
         if (winRegHistoryCount > 0 && sysRegion is not null)
             _emit($"{Strings.GeoAudit_Verdict_RegHistory,-22}    {sysRegion,-10}    {winRegHistoryCount}", Gray);
 
-        var subverInstallTime = FindRawValue(HklmNtCurrentVersionInstallTime);
-        var userHived = CountHitsForLevelContaining(LogNetShPrefix, UserContainer);
-        if (userHived > 0 && sysRegion is not null)
-            _emit($"{Strings.GeoAudit_Verdict_NetInterfaces,-22}    {sysRegion,-10}    {userHived}{(subverInstallTime is not null ? "  " + Strings.GeoAudit_Verdict_InstalledOn + subverInstallTime + ")" : "")}", Gray);
+        var installUiLanguage = FindRawValue(InstalledUiField);
+        var defaultProfileHits = CountHitsForLevelContaining(SystemLevel, DefaultProfile);
+        if (defaultProfileHits > 0 && sysRegion is not null)
+            _emit($"{Strings.GeoAudit_Verdict_SystemSettings,-22}    {sysRegion,-10}    {defaultProfileHits}{(installUiLanguage is not null ? "  " + Strings.GeoAudit_Verdict_InstallUiLanguage + installUiLanguage + ")" : "")}", Gray);
         var appHistParams = 0;
         foreach (var h in _hits)
         {
@@ -173,7 +173,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                 _emit($"{kv.Key,-10}    {kv.Value}", Gray);
         }
 
-        // ==================== SECTION 5: Conclusion ====================
+        // ==================== SECTION 5: Regional indicators ====================
         _emit("", DayBlue);
         _emit($"--- {Strings.GeoAudit_Verdict_Sec5} ---", Blue);
 
@@ -181,22 +181,22 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputCurrencyIndicators();
 
         // Date format
-        if (subverDateShown is not null && subverDateShown != "N/A")
+        if (shortDateFormat is not null && shortDateFormat != "N/A")
         {
-            string full = DateFormatFull.TryGetValue(subverDateShown, out var fullDesc) ? fullDesc : Strings.GeoAudit_Verdict_UnknownFormat;
-            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-15}    {subverDateShown}    {full}", DayBlue);
+            string full = DateFormatFull.TryGetValue(shortDateFormat, out var fullDesc) ? fullDesc : Strings.GeoAudit_Verdict_UnknownFormat;
+            _emit($"{Strings.GeoAudit_Verdict_DateFormat,-15}    {shortDateFormat}    {full}", DayBlue);
         }
 
         // Decimal separator
         OutputDecimalIndicator();
 
         // Measurement system (iMeasure)
-        var iMeasure = FindRawValue(HklmCountryNewVal);
+        var iMeasure = FindRawValue(MeasureField);
         if (iMeasure is not null && iMeasure != "N/A")
             _emit($"{Strings.GeoAudit_Verdict_Measure,-15}    {(iMeasure == "0" ? Strings.GeoAudit_Verdict_Metric : iMeasure == "1" ? Strings.GeoAudit_Verdict_Imperial : iMeasure)}", DayBlue);
 
         // First day of week
-        var iFirstDay = FindRawValue(HklmCountryUserIdCopy);
+        var iFirstDay = FindRawValue(FirstDayOfWeekField);
         if (iFirstDay is not null && iFirstDay != "N/A")
         {
             // Only the codes 0, 5 and 6 get day names, and other codes are shown raw.
@@ -205,7 +205,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
 
         // Calendar type
-        var sCalendar = FindRawValue(HklmCountryCalendarType);
+        var sCalendar = FindRawValue(CalendarTypeField);
         if (sCalendar is not null && sCalendar != "N/A")
         {
             // The "neutral" check ignores letter case.
@@ -214,20 +214,20 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         }
 
         // NTP server
-        var ntpServer = FindRawValue(HklmW32TimeParametersType);
+        var ntpServer = FindRawValue(NtpServerField);
         if (ntpServer is not null && ntpServer != "N/A")
         {
             // This check is case-sensitive, so it only matches lower-case "domain controller".
-            var utc = ntpServer.Contains("domain controller") ? " " + Strings.GeoAudit_Verdict_NtpStandard : "";
-            _emit($"{Strings.GeoAudit_Verdict_NtpServer,-15}    {ntpServer}{utc}", DayBlue);
+            var ntpNote = ntpServer.Contains("domain controller") ? " " + Strings.GeoAudit_Verdict_NtpStandard : "";
+            _emit($"{Strings.GeoAudit_Verdict_NtpServer,-15}    {ntpServer}{ntpNote}", DayBlue);
         }
 
         // Windows location
-        var winLocPath = FindRawValueByPath(HklmLocationProviders9);
+        var winLocPath = FindRawValueByPath(MachineLocationConsentKey);
         // The first provider path is tried first, and the second is consulted only when the first
         // yields nothing.
         if (winLocPath is null)
-            winLocPath = FindRawValueByPath(HklmLocationProviders9500);
+            winLocPath = FindRawValueByPath(UserLocationConsentKey);
         if (winLocPath is not null && winLocPath != "N/A")
         {
             // Any value containing "denied", in any letter case, is replaced by the localized
@@ -242,12 +242,12 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         OutputMuiIndicator();
 
         // .NET hints
-        if (trustedCerts is not null)
-            _emit($"{"  (.NET CU)",-22}    {trustedCerts}    {Strings.GeoAudit_Verdict_DotNetUser} {userRegion ?? "?"}", DayBlue);
-        // The install time is not printed a second time when it equals the trusted-certificates
-        // value shown just above.
-        if (subverInstallTime is not null && subverInstallTime != trustedCerts)
-            _emit($"{"  (.NET Install)",-22}    {subverInstallTime}    {Strings.GeoAudit_Verdict_DotNetInstall} {sysRegion ?? "?"}", DayBlue);
+        if (currentCulture is not null)
+            _emit($"{"  (.NET CU)",-22}    {currentCulture}    {Strings.GeoAudit_Verdict_DotNetUser} {userRegion ?? "?"}", DayBlue);
+        // The install UI language is not printed a second time when it equals the current culture
+        // shown just above.
+        if (installUiLanguage is not null && installUiLanguage != currentCulture)
+            _emit($"{"  (.NET Install)",-22}    {installUiLanguage}    {Strings.GeoAudit_Verdict_DotNetInstall} {sysRegion ?? "?"}", DayBlue);
 
         var vpnProfiles = CollectVpnProfiles();
 
@@ -261,8 +261,8 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                 ipDetail += $" ({timezoneIana})";
             ipDetail += $" {Strings.GeoAudit_Verdict_ByPublicIP}";
             _emit($"{Strings.GeoAudit_Verdict_RealLoc,-24}    {ipDetail}", BrightGreen);
-            if (subverDate is not null)
-                _emit($"  {subverDate}, {timezoneTicks ?? "?"}", BrightGreen);
+            if (ipShortDate is not null)
+                _emit($"  {ipShortDate}, {activeTimeBias ?? "?"}", BrightGreen);
             if (vpnDetected)
             {
                 _emit("  ⚠️ " + Strings.GeoAudit_Verdict_VpnHost + ".", Magenta);
@@ -279,13 +279,13 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         if (sysRegion is not null)
         {
-            var sysCount = CountForLevelDedup(sysRegion, LogNetShPrefix);
+            var sysCount = CountForLevelDedup(sysRegion, SystemLevel);
             _emit($"{Strings.GeoAudit_Verdict_SysRegion,-24}    {sysRegion}    ({sysCount} {Strings.GeoAudit_Verdict_SourcesShort})", BrightGreen);
             _emit("     " + Strings.GeoAudit_Verdict_SetDuringInstall, BrightGreen);
         }
         if (userRegion is not null)
         {
-            var usrCount = CountForLevelDedup(userRegion, HklmRegionalFormat);
+            var usrCount = CountForLevelDedup(userRegion, UserLevel);
             _emit($"{Strings.GeoAudit_Verdict_UserRegion,-24}    {userRegion}    ({usrCount} {Strings.GeoAudit_Verdict_SourcesShort})", BrightGreen);
             _emit("     " + Strings.GeoAudit_Verdict_SetByUser, BrightGreen);
         }
@@ -293,11 +293,11 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         _emit("", DayBlue);
         if (tzRegion is not null)
         {
-            // The timezone bias is read first, with the active bias as fallback.
-            var tzTicksRaw = FindRawValue(HklmResultsTimezoneBias) ?? FindRawValue(HklmResultsActiveTimeBias);
+            // The time zone key name is read first, with the time zone ID as fallback.
+            var tzKeyName = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
             var tzDetail = tzRegion;
-            if (tzTicksRaw is not null)
-                tzDetail += $" ({tzTicksRaw})";
+            if (tzKeyName is not null)
+                tzDetail += $" ({tzKeyName})";
             // The notes are checked in order: user region, then system region, then real location.
             // If two of them match, the first one wins.
             var tzNote = tzRegion == userRegion ? "  " + Strings.GeoAudit_Verdict_TzMatchUser :
@@ -313,7 +313,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
             string? ianaCountry = null;
             if (GeoData.IanaTimezoneToIso2.TryGetValue(ipTimezone, out var ianaIso)) ianaCountry = ianaIso;
 
-            var displayRaw = FindRawValue(HklmResultsTimezoneBias) ?? FindRawValue(HklmResultsActiveTimeBias);
+            var displayRaw = FindRawValue(TimeZoneKeyNameField) ?? FindRawValue(TimeZoneIdField);
             string? dispCountry = null;
             if (displayRaw is not null && GeoData.TimeZoneToIso2.TryGetValue(displayRaw, out var dispIso))
                 dispCountry = dispIso;
@@ -484,7 +484,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         var seen = new HashSet<string>();
         foreach (var h in _hits)
         {
-            if (h.Level != HklmRootCaCertificates) continue;
+            if (h.Level != RootCertLevel) continue;
             if (h.Country is null) continue;
             // Certificates are grouped by country plus only the first 30 characters of the value,
             // so two values that share the same first 30 characters under one country count as one
@@ -515,7 +515,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         {
             var src = (e.Source ?? "").ToUpperInvariant();
             var loc = e.Location.ToUpperInvariant();
-            if (src.Contains(HklmResultsTimezone) || loc.Contains(HklmResultsTimezone))
+            if (src.Contains(TimeZoneLevel) || loc.Contains(TimeZoneLevel))
                 if (loc.Contains("COUNTRYCODE") && e.Value.Length == 2)
                     return e.Value.ToUpperInvariant();
         }
@@ -550,9 +550,9 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
                     // The first currency found on each side wins, and later entries are ignored.
                     // The user-side check runs first, so a location matching both sides counts as
                     // user.
-                    if (loc.Contains(HklmRegionalFormat) || loc.Contains(Hkcu))
+                    if (loc.Contains(UserLevel) || loc.Contains(Hkcu))
                     { if (userCurr is null) userCurr = e.Value.Trim(); }
-                    else if (loc.Contains(HklmCurrentVersionIntl) || loc.Contains(LogNetShPrefix))
+                    else if (loc.Contains(DefaultProfileKey) || loc.Contains(SystemLevel))
                     { if (sysCurr is null) sysCurr = e.Value.Trim(); }
                 }
             }
@@ -576,7 +576,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
 
     private void OutputDecimalIndicator()
     {
-        var dec = FindRawValue(HklmCountryProperDecimal);
+        var dec = FindRawValue(DecimalField);
         if (dec is not null && dec != "N/A")
         {
             var label = dec == "," ? Strings.GeoAudit_Verdict_DecComma : dec == "." ? Strings.GeoAudit_Verdict_DecDot : dec;
@@ -672,7 +672,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
     }
 
     /// <summary>
-    /// Returns the first two-letter region found in a hex dump under the WWAN service location.
+    /// Returns the first two-letter region found in a hex dump under the WLAN 802.11d location.
     /// </summary>
     private string? FindWifiRegion()
     {
@@ -680,7 +680,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         {
             // The value must be at least 11 characters so the two characters starting at index 9
             // exist.
-            if (e.Location.ToUpperInvariant().Contains(HklmWwanService009) && e.Value.StartsWith("0x") && e.Value.Length >= 11)
+            if (e.Location.ToUpperInvariant().Contains(WlanCountryField) && e.Value.StartsWith("0x") && e.Value.Length >= 11)
             {
                 var hex = e.Value.Substring(9, 2).ToUpperInvariant();
                 // Only two ASCII capital letters are taken as a region; any other pair is skipped
@@ -701,7 +701,7 @@ public partial class GeoAuditAggregator(Action<string, string> emit)
         foreach (var h in _hits)
         {
             var src = (h.Source ?? "").ToUpperInvariant();
-            if (src.Contains(LogNetShWwan) || src.Contains(HklmMobilityReservedCache))
+            if (src.Contains(NetshMbnField) || src.Contains(ImsiField))
                 return h.Country;
         }
         return null;
