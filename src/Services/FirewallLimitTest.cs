@@ -7,7 +7,7 @@ using FirewallToolkit.Resources;
 namespace FirewallToolkit.Services;
 
 /// <summary>
-/// Тест реального лимита COM-интерфейса INetFwPolicy2.RemoteAddresses.
+/// Finds the real limit of the COM interface INetFwPolicy2.RemoteAddresses.
 /// </summary>
 internal static class FirewallLimitTest
 {
@@ -45,7 +45,7 @@ internal static class FirewallLimitTest
             policy = Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2", throwOnError: true)!);
             rule = Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FWRule", throwOnError: true)!);
 
-            rule.Name = "_FirewallToolkit_LimitProbe_";
+            rule.Name = TestRuleName;
             rule.Direction = 1;
             rule.Action = 0;
             rule.Profiles = int.MaxValue;
@@ -55,12 +55,12 @@ internal static class FirewallLimitTest
             rule.Enabled = false;
             rule.RemoteAddresses = "10.0.0.1";
 
-            // Добавляем правило, чтобы его можно было менять
+            // The rule is added so that it can be changed
             policy.Rules.Add(rule);
 
             AppLogger.Info(Strings.LimitTest_RuleCreated);
 
-            // === ФАЗА 1: грубый поиск с удвоением (100, 200, 400, 800, ...) ===
+            // === Phase 1: coarse search by doubling (100, 200, 400, 800, ...) ===
             int lastGood = 0;
             int firstBad = -1;
             int probe = MinProbe;
@@ -93,13 +93,13 @@ internal static class FirewallLimitTest
             // measured limit.
             if (firstBad == -1)
             {
-                // Все проверенные значения прошли, лимита до MaxProbe нет
+                // Every probed count passed: no limit up to MaxProbe
                 limit = lastGood;
                 AppLogger.Info(string.Format(Strings.LimitTest_AllPassed, MaxProbe));
             }
             else if (lastGood == 0)
             {
-                // Даже MinProbe не прошел — ищем ниже его
+                // Even MinProbe failed: search below it
                 AppLogger.Info(string.Format(Strings.LimitTest_SearchBelow, MinProbe));
 
                 int low = 1;
@@ -119,7 +119,7 @@ internal static class FirewallLimitTest
             }
             else
             {
-                // === ФАЗА 2: бинарный поиск точки отказа между lastGood и firstBad ===
+                // === Phase 2: binary search for the failure point between lastGood and firstBad ===
                 AppLogger.Info(string.Format(Strings.LimitTest_Phase2, lastGood, firstBad, Precision));
 
                 int low = lastGood;
@@ -161,8 +161,8 @@ internal static class FirewallLimitTest
     }
 
     /// <summary>
-    /// Пробует установить указанное количество диапазонов в правило.
-    /// Возвращает true если успешно (все диапазоны влезли), false если не влезли.
+    /// Tries to set the given number of ranges on the rule.
+    /// Returns true if it succeeds (all ranges fit), false if they do not.
     /// </summary>
     private static bool TrySetRanges(dynamic policy, int count, int step)
     {
@@ -200,7 +200,7 @@ internal static class FirewallLimitTest
     }
 
     /// <summary>
-    /// Генерирует строку из N диапазонов вида "10.0.0.1-10.0.0.1,10.0.1.1-10.0.1.1,...".
+    /// Builds a string of N ranges of the form "10.0.0.1-10.0.0.1,10.0.1.1-10.0.1.1,...".
     /// </summary>
     private static string GenerateRanges(int count)
     {
