@@ -60,7 +60,7 @@ public static class AppUpdateService
             {
                 FileName = exe,
                 UseShellExecute = true,
-                Verb = "runas",
+                Verb = Constants.Commands.RunAsAdmin,
                 WorkingDirectory = InstallRoot
             });
             return true;
@@ -160,8 +160,8 @@ public static class AppUpdateService
                 CreateNoWindow = true
             };
             psi.ArgumentList.Add($"--launcher-pid={Environment.ProcessId}");
-            psi.ArgumentList.Add("--source=" + payloadDir);
-            psi.ArgumentList.Add("--target=" + InstallRoot);
+            psi.ArgumentList.Add(Constants.UpdateArgSource + payloadDir);
+            psi.ArgumentList.Add(Constants.UpdateArgTarget + InstallRoot);
             psi.ArgumentList.Add("--from-version=" + fromVersion);
             psi.ArgumentList.Add("--to-version=" + toVersion);
 
