@@ -28,7 +28,7 @@ public partial class SettingsPage
         if (ThemeComboBox.SelectedItem is ComboBoxItem item && item.Tag is string tag)
         {
             ApplicationThemeManager.Apply(
-                tag == "Light" ? ApplicationTheme.Light : ApplicationTheme.Dark,
+                tag == FirewallToolkit.Common.Constants.ThemeLight ? ApplicationTheme.Light : ApplicationTheme.Dark,
                 Wpf.Ui.Controls.WindowBackdropType.Mica,
                 updateAccent: true
             );
@@ -63,7 +63,7 @@ public partial class SettingsPage
         if (sender is not Wpf.Ui.Controls.CardExpander clicked)
             return;
 
-        // Összes expander gyűjtése
+        // Every expander on the page
         var all = new[]
         {
             NormalizerExpander,
@@ -72,7 +72,7 @@ public partial class SettingsPage
             UtilitiesExpander,
             GeoAuditExpander,
             IpInfoExpander,
-            TracerouteExpander,
+            ConnectionsExpander,
             SessionLogExpander,
 
         };
