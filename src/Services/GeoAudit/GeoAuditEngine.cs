@@ -45,21 +45,21 @@ namespace FirewallToolkit.Services.GeoAudit {
             // Writes an empty line so the header stands apart from the rows that follow.
             _logVerdict("", "Data");
 
-            RunScanner(Strings.GeoAudit_Block1, new ApiScanner());
-            RunScanner(Strings.GeoAudit_Block2, new RegistryScanner());
-            RunScanner(Strings.GeoAudit_Block3, new NetworkScanner());
-            RunScanner(Strings.GeoAudit_Block4, new WmiScanner());
-            RunScanner(Strings.GeoAudit_Block5, new CertScanner());
-            RunScanner(Strings.GeoAudit_Block6, new TelephonyScanner());
-            RunScanner(Strings.GeoAudit_Block7, new GeoLocationScanner());
-            RunScanner(Strings.GeoAudit_Block8, new LicenseScanner());
-            RunScanner(Strings.GeoAudit_Block9, new MiscScanner());
-            RunScanner(Strings.GeoAudit_Block10, new StoreAccountScanner());
-            RunScanner(Strings.GeoAudit_Block11, new DotNetCultureScanner());
-            RunScanner(Strings.GeoAudit_Block12, new EnvironmentScanner());
-            RunScanner(Strings.GeoAudit_Block13, new OsMetadataScanner());
-            RunScanner(Strings.GeoAudit_Block17, new WifiCountryScanner());
-            RunScanner(Strings.GeoAudit_Block18, new SimMccScanner());
+            RunScanner(Strings.GeoAudit_Block_NlsApi, new ApiScanner());
+            RunScanner(Strings.GeoAudit_Block_Registry, new RegistryScanner());
+            RunScanner(Strings.GeoAudit_Block_Network, new NetworkScanner());
+            RunScanner(Strings.GeoAudit_Block_Wmi, new WmiScanner());
+            RunScanner(Strings.GeoAudit_Block_RootCerts, new CertScanner());
+            RunScanner(Strings.GeoAudit_Block_Telephony, new TelephonyScanner());
+            RunScanner(Strings.GeoAudit_Block_Location, new GeoLocationScanner());
+            RunScanner(Strings.GeoAudit_Block_WindowsLicense, new LicenseScanner());
+            RunScanner(Strings.GeoAudit_Block_Misc, new MiscScanner());
+            RunScanner(Strings.GeoAudit_Block_StoreAccount, new StoreAccountScanner());
+            RunScanner(Strings.GeoAudit_Block_DotNetCulture, new DotNetCultureScanner());
+            RunScanner(Strings.GeoAudit_Block_Environment, new EnvironmentScanner());
+            RunScanner(Strings.GeoAudit_Block_OsMetadata, new OsMetadataScanner());
+            RunScanner(Strings.GeoAudit_Block_WifiCountry, new WifiCountryScanner());
+            RunScanner(Strings.GeoAudit_Block_SimMcc, new SimMccScanner());
 
             // The public IP block runs after every local scanner, and the analysis runs last so
             // that it sees every entry and hit.
@@ -75,7 +75,7 @@ namespace FirewallToolkit.Services.GeoAudit {
         private void RunIpScan() {
             _addRow(new GeoAuditRow {
                 Source = "",
-                Location = AppStrings.GeoAudit_BlockSeparator + Strings.GeoAudit_Block19 + AppStrings.GeoAudit_BlockSeparator,
+                Location = AppStrings.GeoAudit_BlockSeparator + Strings.GeoAudit_Block_PublicIp + AppStrings.GeoAudit_BlockSeparator,
                 Value = "",
                 Region = "",
                 RowType = "Block"
