@@ -202,8 +202,8 @@ internal static class RdpSessionService
         <= 7601 => string.Format(Strings.BuildToOs_7, build),
         <= 9200 => string.Format(Strings.BuildToOs_8, build),
         <= 9600 => string.Format(Strings.BuildToOs_81, build),
-        <= 19045 => string.Format(Strings.BuildToOs_Legacy, build),
-        _ => string.Format(Strings.BuildToOs_Modern, build)
+        <= 19045 => string.Format(Strings.BuildToOs_10, build),
+        _ => string.Format(Strings.BuildToOs_11, build)
     };
 
     // Reads the LocalSessionManager Operational log (logon 21, reconnection 25), newest first, and
