@@ -58,7 +58,7 @@ internal static partial class RawRulesDumper
         sw.WriteLine(Strings.RawRulesLabelService +    r.ServiceName);
         sw.WriteLine(Strings.RawRulesLabelInterface +  r.InterfaceTypes);
         sw.WriteLine(Strings.RawRulesLabelIcmp +       r.IcmpTypesAndCodes);
-        sw.WriteLine(Strings.RawRulesLabelEdgetTraversal + r.EdgeTraversal);
+        sw.WriteLine(Strings.RawRulesLabelEdgeTraversal + r.EdgeTraversal);
 
         // The package line is printed only when it holds a real value, not the empty placeholder.
         if (r.LocalAppPackageId != null && r.LocalAppPackageId != Strings.ValueFieldEmpty)
@@ -77,7 +77,7 @@ internal static partial class RawRulesDumper
 
         // Keep well-known keywords untouched
         if (raw.StartsWith(Strings.KeywordRemoteAddrDefaultGateway)) return raw;
-        if (raw == Strings.KeywordRemoteAddrAny || raw == Strings.KeywordRemoteAddrGeneral) return raw;
+        if (raw == Strings.KeywordRemoteAddrAny || raw == Strings.KeywordRemoteAddrLocalSubnet) return raw;
 
         var tokens = raw.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         // Up to ten entries are printed in full; eleven or more collapse to a count, e.g. 25
