@@ -154,7 +154,7 @@ public partial class App : Application
         Dispatcher.InvokeAsync(async () =>
         {
             try { await Services.GetRequiredService<ControlRulesViewModel>().LoadRulesAsync(); }
-            catch (Exception ex) { AppLogger.Debug(Constants.CrLoadDebug + ex.Message); }
+            catch (Exception ex) { AppLogger.Debug(Constants.ControlRulesLoadFailed + ex.Message); }
         }, System.Windows.Threading.DispatcherPriority.Background);
     }
 

@@ -8,7 +8,7 @@ internal static class Constants
     public const string LanguageEnglish = "en";
     public const string LanguageSpanish = "es";
     public const string AppStarting = "[App] Starting: ";
-    public const string CrLoadDebug = "[ControlRules] Startup rule load failed: ";
+    public const string ControlRulesLoadFailed = "[ControlRules] Startup rule load failed: ";
     public const string ThemeLight = "Light";
     public const string ResLightBackground = "LightThemeBackgroundBrush";
 

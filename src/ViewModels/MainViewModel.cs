@@ -13,7 +13,7 @@ using FirewallToolkit.Resources;
 namespace FirewallToolkit.ViewModels;
 
 /// <summary>
-/// ViewModel helper
+/// Main window: the shared log with its search filter, and the update state and progress.
 /// </summary>
 public partial class MainViewModel : ObservableObject, IDisposable
 {   
