@@ -6,7 +6,7 @@ using NetFwTypeLib;
 namespace FirewallToolkit.Services;
 
 /// <summary>
-/// RawRulesDumper — HNetCfg.FwPolicy2 (COM late binding) üzerinden Windows Güvenlik Duvarı kurallarını okur ve yazar.
+/// RawRulesDumper reads and writes Windows Firewall rules through HNetCfg.FwPolicy2 (COM late binding).
 /// </summary>
 internal static partial class RawRulesDumper
 {

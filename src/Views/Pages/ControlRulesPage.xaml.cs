@@ -28,7 +28,7 @@ public partial class ControlRulesPage : Page
     private void OpenWindow_Click(object sender, RoutedEventArgs e) => OpenOrActivate();
 
     // ==========================================
-    // ÚJRA AKTIVÁLHATÓSÁG LOGIKA
+    // REACTIVATING THE OPEN WINDOW
     // ==========================================
     internal static void OpenOrActivate()
     {

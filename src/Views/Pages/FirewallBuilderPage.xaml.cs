@@ -35,11 +35,11 @@ public partial class FirewallBuilderPage : Page
     }
 
     // ==========================================
-    // AUTOMATIKUS PONTOZÁS A BEVITELI MEZŐKBEN
+    // AUTOMATIC DOTS IN THE INPUT BOXES
     // ==========================================
     private void IpBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
     {
-        // Csak számot, pontot, elválasztójelet és per-jelet fogadunk el
+        // Only digits, dots, hyphens and slashes are accepted
         if (string.IsNullOrEmpty(e.Text)) return;
         char c = e.Text[0];
         if (!char.IsDigit(c) && c != '.' && c != '-' && c != '/')
@@ -48,14 +48,14 @@ public partial class FirewallBuilderPage : Page
             return;
         }
 
-        // Ha számot ütött be, megvizsgáljuk a logikai blokk hosszát
+        // After a typed digit, the length of the current block is checked
         if (char.IsDigit(c) && sender is TextBox tb)
         {
             string text = tb.Text;
             int caret = tb.CaretIndex;
             string currentBeforeCaret = text.Substring(0, caret);
             
-            // Megkeressük az utolsó elválasztót (- vagy /), ha van
+            // The last separator (- or /), if there is one
             int lastSep = System.Math.Max(currentBeforeCaret.LastIndexOf('-'), currentBeforeCaret.LastIndexOf('/')) + 1;
             string block = currentBeforeCaret.Substring(lastSep);
             
@@ -64,7 +64,7 @@ public partial class FirewallBuilderPage : Page
             int digitsAfterDot = block.Length - (lastDot + 1);
             int dotsInBlock = block.Count(ch => ch == '.');
             
-            // Ha már 3 számot ütött be az aktuális blokkba ÉS még nincs benne 3 pont
+            // Three digits already typed in the current part AND fewer than 3 dots in the block
             if (digitsAfterDot >= 3 && dotsInBlock < 3)
             {
                 // The dot goes in before the typed digit; the event is not handled, so the digit
@@ -76,7 +76,7 @@ public partial class FirewallBuilderPage : Page
     }
 
     // ==========================================
-    // SZÓKÖZ -> PONT GOMB FELÜLÍRÁSA
+    // SPACE KEY TYPES A DOT
     // ==========================================
     private void IpBox_PreviewKeyDown(object sender, KeyEventArgs e)
     {
